@@ -1,0 +1,117 @@
+using System.Collections;
+using Newtonsoft.Json;
+using UnityEngine;
+using UnityEngine.Networking;
+using System.Text;
+using System;
+
+
+// Запрос с токеном
+
+public class JsonRpcRequestProtected
+{
+    private const double VERSION = 2.0;
+
+    [JsonProperty(PropertyName = "method")]
+    public string Method;
+    [JsonProperty(PropertyName = "params")]
+    public Hashtable Parameters = new Hashtable();
+    [JsonProperty(PropertyName = "id")]
+    public string Id;
+
+
+    /// <summary>
+    /// Handlers are excluded from the JSON body.
+    /// </summary>
+    [JsonIgnore]
+    public RequestOnGoSuccessHandler SuccessHandler;
+    [JsonIgnore]
+    public RequestOnGoErrorHandler ErrorHandler;
+
+
+    public JsonRpcRequestProtected()
+    {
+
+    }
+
+    [JsonProperty(PropertyName = "jsonrpc")]
+    public double Version
+    {
+        get
+        {
+            return VERSION;
+        }
+    }
+
+    /// <summary>
+    /// Coroutine, so it only runs when started with StartCoroutine. Success and error handlers fire
+    /// from it.
+    /// </summary>
+    public IEnumerator Send()
+    {
+        string value = JsonConvert.SerializeObject(this);
+        Debug.Log(value);
+        var encoding = new UTF8Encoding();
+        byte[] body = encoding.GetBytes(value);
+        UnityWebRequest request = new UnityWebRequest("https://game.example/api", "POST");
+        // The timeout is in seconds. Success or error is decided from the body alone.
+        request.timeout = 10;
+        request.uploadHandler = (UploadHandler)new UploadHandlerRaw(body);
+        request.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
+        request.SetRequestHeader("Content-Type", "application/json");
+        // The token is read from PlayerPrefs at send time, not at construction.
+        request.SetRequestHeader("Authorization", "Bearer " + PlayerPrefs.GetString("accessToken"));
+
+
+        yield return request.SendWebRequest();
+
+        string resultJson = request.downloadHandler.text;
+        Debug.Log(resultJson);
+
+        JsonRpcResponse resp = null;
+
+
+        try
+        {
+            resp = JsonConvert.DeserializeObject<JsonRpcResponse>(resultJson);
+            Debug.Log("Deserialize " + GetType().Name + " response: " + JsonConvert.SerializeObject(resp));
+        }
+        catch (Exception ex)
+        {
+            // A body that fails to parse is reported and then handled like a missing response.
+            UnityEngine.Object.FindObjectOfType<UserReportingScript>().CreateUserReport("Error Send function", "Request method: " + Method + ". Error response deserialize.");
+            Debug.Log("<<<--->>> Exception(" + GetType().Name + "): " + ex.Message);
+            resp = null;
+        }
+
+
+        if (resp != null)
+        {
+            if (!resp.IsError)
+            {
+                if (this.SuccessHandler != null)
+                {
+                    this.SuccessHandler.Invoke(resp);
+                }
+            }
+            else
+            {
+                UnityEngine.Object.FindObjectOfType<UserReportingScript>().CreateUserReport("Error Send function", "Request method: " + Method + ". Response error text: " + resp.Error.ToString());
+                if (this.ErrorHandler != null)
+                {
+                    // Server errors are reported before ErrorHandler runs.
+                    this.ErrorHandler.Invoke(resp);
+                }
+            }
+
+        }
+        else
+        {
+            // ErrorHandler receives null here, so handlers must accept a null response.
+            if (this.ErrorHandler != null)
+            {
+                this.ErrorHandler.Invoke(resp);
+            }
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
+using System.Security.Authentication;
+using UnityEngine;
+using Newtonsoft.Json;
+
+namespace NORROREL
+{
+    public class BaseWSRpcRequest
+    {
+        [JsonProperty(PropertyName = "method")]
+        public string method;
+
+        [JsonProperty(PropertyName = "id")]
+        public ulong rpcId { get; set; }
+
+        [JsonProperty(PropertyName = "jsonrpc")]
+        public double jsonrpc = 2;
+
+        [JsonIgnore]
+        private System.Random rand = new System.Random();
+
+        /// <summary>
+        /// Each request gets a non-negative random int as its rpcId. Each instance has its own
+        /// Random, so instances created close together may get the same seed and so the same id.
+        /// </summary>
+        public BaseWSRpcRequest()
+        {
+             rpcId = (ulong)rand.Next();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Базовый класс окна
+/// </summary>
+public class Window : UnityEngine.MonoBehaviour
+{
+
+}
