@@ -30,7 +30,8 @@ public class CWinHelpAskQuestion : MonoBehaviour {
 	/// Обработка кнопки "Готово"
 	/// </summary>
 	public void OnClickDoneHelpMessage() {
-
+		winOkSendHelp.SetActive (false);
+		this.gameObject.SetActive (false);
 	}
 	/// <summary>
 	/// Обработка изменения текста в поле ввода сообщения
@@ -47,7 +48,8 @@ public class CWinHelpAskQuestion : MonoBehaviour {
 	/// Обработка кнопки "Отправить"
 	/// </summary>
 	public void OnClickSend() {
-
+		FindObjectOfType<UserReportingScript>().CreateUserReport("Help question", inputMess.text);
+		winOkSendHelp.SetActive (true);
 	}
 	/// <summary>
 	/// Обработка кнопки "Добавить скриншот"

@@ -103,6 +103,7 @@ public class GameManager : MonoBehaviour
             StopCoroutine(coroutineWaitGetConnectionList_1);
         }
         callBackGetConnectionList.Add(callBack);
+        connectList.ReadConnectionList(ReadConnectionListSuccess, ReadConnectionListError);
         coroutineWaitGetConnectionList_0 = StartCoroutine(WaitGetConnectionList());
     }
 
@@ -176,7 +177,7 @@ public class GameManager : MonoBehaviour
 
     private IEnumerator WaitGetConnectionList()
     {
-        while (connectList.IsIOProcess())
+        while (!connectList.IsIOLoadData())
         {
             yield return null;
         }
@@ -308,7 +309,7 @@ public class GameManager : MonoBehaviour
             }
             textureReading curTexture = listTextureReading[n];
             // Start request
-            string path = "https://content.example/" + curTexture.path;
+            string path = NORROREL.NORROREL.Url_HTTPS_Icons + curTexture.path;
             
             UnityWebRequest www = UnityWebRequestTexture.GetTexture(path);
             Debug.Log("Start load texture of: " + path);

@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using SocketIO;
 using System.Collections;
 using NORROREL;
-using NORROREL.MyClient;
 using Unity.Cloud.UserReporting;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -53,7 +53,7 @@ public class JsonRpcRequest
         Debug.Log("Request method: " + Method);
         var encoding = new UTF8Encoding();
         byte[] body = encoding.GetBytes(value);
-        UnityWebRequest request = new UnityWebRequest("https://game.example/api", "POST");
+        UnityWebRequest request = new UnityWebRequest(NORROREL.NORROREL.Url_HTTPS_Server, "POST");
         // The timeout is in seconds. Success or error is decided from the body alone.
         request.timeout = 10;
         request.uploadHandler = (UploadHandler)new UploadHandlerRaw(body);

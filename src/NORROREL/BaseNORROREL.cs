@@ -62,7 +62,7 @@ namespace NORROREL
 
             byte[] bytes = new UTF8Encoding().GetBytes(serializedObject);
 
-            UnityWebRequest request = new UnityWebRequest("https://gameserver.example/api", "POST");
+            UnityWebRequest request = new UnityWebRequest(NORROREL.Url_HTTPS_Server, "POST");
             request.timeout = 30;
             request.uploadHandler = new UploadHandlerRaw(bytes);
             request.downloadHandler = new DownloadHandlerBuffer();

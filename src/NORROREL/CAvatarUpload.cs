@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using UnityEngine;
+using RequestHandler = NORROREL.BaseNORROREL<NORROREL.JsonRpcResponseAvatarUpload>.RequestHandler;
 
 namespace NORROREL {
     /// <summary>

@@ -1,6 +1,6 @@
-using GabAPI;
 using Newtonsoft.Json;
 using System.Collections;
+using RequestHandler = NORROREL.BaseNORROREL<NORROREL.JsonRpcResponseRoomJoin>.RequestHandler;
 
 namespace NORROREL {
     public class RoomJoinRequest : BaseNORROREL<JsonRpcResponseRoomJoin> {

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
+using RequestHandler = NORROREL.BaseNORROREL<NORROREL.JsonRpcResponseGameRoomList>.RequestHandler;
 
 namespace NORROREL {
     public class ReadRoomListRequest : BaseNORROREL<JsonRpcResponseGameRoomList> {

@@ -1,5 +1,5 @@
-using GabAPI;
 using Newtonsoft.Json;
+using RequestHandler = NORROREL.BaseNORROREL<NORROREL.JsonRpcResponseGetBalance>.RequestHandler;
 
 namespace NORROREL {
     /// <summary>

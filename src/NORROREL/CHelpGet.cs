@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
+using RequestHandler = NORROREL.BaseNORROREL<NORROREL.JsonRpcResponseHelpGet>.RequestHandler;
 
 namespace NORROREL {
     /// <summary>

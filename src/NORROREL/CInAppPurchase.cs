@@ -1,4 +1,3 @@
-using GabAPI;
 using Newtonsoft.Json;
 using System.Collections;
 

@@ -52,7 +52,7 @@ namespace NORROREL
 
         protected override void SaveData(BaseJsonRpcResponse response)
         {
-            isNickNameUnique = ((NORROREL.JsonRpcResponseUniqueNickName)response).Result.isUnique;
+            isNickNameUnique = ((JsonRpcResponseUniqueNickName)response).Result.isUnique;
             // Any value other than Unique, including Undefined, is stored as NoUnique. A finished
             // check therefore never reads as Undefined.
             if(isNickNameUnique != IsUnique.Unique)

@@ -60,7 +60,7 @@ namespace NORROREL
 
         protected override void SaveData(BaseJsonRpcResponse response)
         {
-            isRoomNameUnique = ((NORROREL.JsonRpcResponseUniqueRoomName)response).Result.isUnique;
+            isRoomNameUnique = ((JsonRpcResponseUniqueRoomName)response).Result.isUnique;
             // Unlike the nickname check, a value other than Unique or NoUnique becomes Undefined
             // here.
             if (isRoomNameUnique == IsUnique.Unique || isRoomNameUnique == IsUnique.NoUnique)

@@ -196,7 +196,7 @@ namespace NORROREL
         protected override void SaveData(BaseJsonRpcResponse response)
         {
             isLoadCodes = true;
-            PhoneData = ((NORROREL.PhoneCodesData)response).PhoneData;
+            PhoneData = ((PhoneCodesData)response).PhoneData;
         }
 
         /// <summary>

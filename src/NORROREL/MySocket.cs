@@ -124,6 +124,7 @@ namespace NORROREL
             // The SocketIOComponent must sit on the same GameObject as the GameRoomManager, or the
             // On calls below fail on null.
             socket = gm.GetComponent<SocketIOComponent>();
+            socket.url = NORROREL.Url_WSS_Server;
             socket.On("hello", HelloSock);
             socket.On("rpc_ret", ResponseServer);
             socket.On("rpc", GameResponse);
@@ -491,6 +492,7 @@ namespace NORROREL
         public void OpenSocket(SocketIOEvent e)
         {
             Debug.Log("[SocketIO] Open received: " + e.name + " " + e.data);
+            StoreClientInfo();
         }
 
         private void StoreClientInfo()

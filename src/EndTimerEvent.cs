@@ -1,0 +1,4 @@
+/// <summary>
+/// Called when a CBoardTimer runs out.
+/// </summary>
+public delegate void EndTimerEvent();
