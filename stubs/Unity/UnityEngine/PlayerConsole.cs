@@ -137,7 +137,10 @@ namespace UnityEngine
             Component c = First(cf[0]);
             FieldInfo f = c.GetType().GetField(cf[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 ?? throw new Exception(cf[0] + " has no field " + cf[1]);
-            switch (f.GetValue(c))
+            GameObject held = f.GetValue(c) is Component fc ? fc.gameObject : f.GetValue(c) as GameObject;
+            if (held == null) throw new Exception(p[0] + " holds nothing");
+            Component input = held.components.FirstOrDefault(x => x is InputField || x is Toggle || x is Slider || x is Dropdown || x is Scrollbar);
+            switch (input)
             {
                 case InputField i: i.Type(value); break;
                 case Toggle t: t.isOn = bool.Parse(value); break;
@@ -154,10 +157,9 @@ namespace UnityEngine
             string[] cm = p[0].Split('.');
             Component c = First(cm[0]);
             MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                .FirstOrDefault(x => x.Name == cm[1] && x.GetParameters().Length <= (p.Length > 1 ? 1 : 0) + x.GetParameters().Count(q => q.IsOptional))
+                .FirstOrDefault(x => x.Name == cm[1] && x.GetParameters().Length <= 1 && (p.Length == 1 || x.GetParameters().Length == 1))
                 ?? throw new Exception(cm[0] + " has no public method " + cm[1]);
-            ParameterInfo[] ps = m.GetParameters();
-            object[] args = ps.Select((q, i) => i == 0 && p.Length > 1 ? Convert.ChangeType(p[1], q.ParameterType, CultureInfo.InvariantCulture) : q.DefaultValue).ToArray();
+            object[] args = m.GetParameters().Select(q => p.Length > 1 ? Convert.ChangeType(p[1], q.ParameterType, CultureInfo.InvariantCulture) : q.HasDefaultValue ? q.DefaultValue : null).ToArray();
             m.Invoke(c, args);
         }
     }

@@ -78,6 +78,8 @@ namespace UnityEngine.UI
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent();
         public OnValidateInput onValidateInput;
+        /// <summary>The label that shows the text; a Text on the same object when unset.</summary>
+        public Text textComponent;
         public bool isFocused { get; private set; }
 
         /// <summary>A changed text raises onValueChanged, as in Unity.</summary>
@@ -89,6 +91,8 @@ namespace UnityEngine.UI
                 string v = value ?? "";
                 if (v == this.value) return;
                 this.value = v;
+                Text label = textComponent ?? gameObject?.FindComponent(typeof(Text)) as Text;
+                if (label != null) label.text = v;
                 onValueChanged.Invoke(v);
             }
         }
