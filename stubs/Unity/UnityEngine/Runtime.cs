@@ -44,6 +44,7 @@ namespace UnityEngine
             invokes.Clear();
             destroyQueue.Clear();
             Input.Clear();
+            TouchScreenKeyboard.current = null;
             Time.time = 0;
             LoadNow(scene);
         }
@@ -120,6 +121,12 @@ namespace UnityEngine
                     if (c is MonoBehaviour mb) yield return mb;
                 }
             }
+        }
+
+        /// <summary>The components of type T on active objects, in the order of AllActiveObjects.</summary>
+        public static List<T> FindAll<T>()
+        {
+            return AllActiveObjects().SelectMany(g => g.components.OfType<T>()).ToList();
         }
 
         /// <summary>Active objects, depth first, in the order they were made.</summary>
