@@ -80,7 +80,7 @@ namespace Tests
             }
         }
 
-        /// <summary>Console commands, as typed at the start program.</summary>
+        /// <summary>Console commands, as typed at the start program: one a frame.</summary>
         protected static void Do(params string[] commands)
         {
             foreach (string c in commands)
@@ -88,6 +88,7 @@ namespace Tests
                 var output = new StringWriter();
                 PlayerConsole.Execute(c, output, out float wait);
                 if (output.ToString().Contains("error:")) throw new InvalidOperationException(output.ToString());
+                Runtime.Frame(0.05f);
                 Frames(wait);
             }
         }

@@ -1,0 +1,186 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class AccountTests : GameTest
+    {
+        public AccountTests(ServerFixture f) : base(f) { }
+
+        static string Text(uint id) { return Clocalization.GetLocalizationText(id); }
+
+        [Fact]
+        public void PickedCountryFromTheFilteredListSetsTheSignInCode()
+        {
+            OpenAuthorization();
+            Do("call WindowAuthorization.OnClickSelectCountry");
+            Until(() => Runtime.FindAll<CCountryItem>().Count == 5);
+            Do("call CWinCountrySelect.OnClickSearch", "keyboard kyr", "wait 0.1", "keyboard done", "wait 0.1");
+            Assert.Single(Runtime.FindAll<CCountryItem>());
+            Do("call CCountryItem.OnClickCountry");
+            Assert.Equal("+996", Find<WindowAuthorization>().textCountryCode.text);
+            Assert.Equal("Kyrgyzstan", PlayerPrefs.GetString("userCountryName"));
+            Assert.Null(Find<CWinCountrySelect>());
+        }
+
+        [Fact]
+        public void SignInStoresTheSessionAndOpensTheMainMenu()
+        {
+            var u = NewUser();
+            SignIn(u);
+            Assert.Equal(u.Id.ToString(), PlayerPrefs.GetString("userId"));
+            Assert.Equal(u.Nickname, PlayerPrefs.GetString("nickname"));
+            Assert.Equal("0", PlayerPrefs.GetString("avatarid"));
+            Assert.Equal(u.Id, State.Locked(() => State.Sessions[PlayerPrefs.GetString("accessToken")]));
+        }
+
+        [Fact]
+        public void RefusedSignInShowsTheError()
+        {
+            var u = NewUser();
+            OpenAuthorization();
+            Do("set WindowAuthorization.inputNumberPhone " + u.Phone.Substring(2), "set WindowAuthorization.inputPasswordHide wrong12",
+                "call WindowAuthorization.OnClickLoginIn");
+            var w = Find<WindowAuthorization>();
+            Until(() => w.errorAuthorization.gameObject.activeSelf);
+            Assert.Equal("Authorization", Scene);
+        }
+
+        [Fact]
+        public void SignInChecksThePasswordThenThePhone()
+        {
+            OpenAuthorization();
+            var w = Find<WindowAuthorization>();
+            (string phone, string password, string error, uint id)[] cases =
+            {
+                ("7011234567", "", "password", 264), ("7011234567", "12345", "password", 265),
+                ("", "secret1", "phone", 262), ("701123456", "secret1", "phone", 263),
+            };
+            foreach (var c in cases)
+            {
+                Do("set WindowAuthorization.inputNumberPhone " + c.phone, "set WindowAuthorization.inputPasswordHide " + c.password, "call WindowAuthorization.OnClickLoginIn", "wait 0.5");
+                var shown = c.error == "password" ? w.passwordErrorText : w.errorNumberPhoneText;
+                Assert.True(shown.gameObject.activeSelf);
+                Assert.Equal(Text(c.id), shown.text);
+                Assert.Equal("", PlayerPrefs.GetString("accessToken"));
+            }
+        }
+
+        [Fact]
+        public void ShowingThePasswordKeepsTheText()
+        {
+            OpenAuthorization();
+            var w = Find<WindowAuthorization>();
+            Do("set WindowAuthorization.inputPasswordHide abcdef", "call WindowAuthorization.OnClickHidePassword");
+            Assert.True(w.inputPasswordUnHide.gameObject.activeSelf);
+            Assert.False(w.inputPasswordHide.gameObject.activeSelf);
+            Assert.Equal("abcdef", w.inputPasswordUnHide.text);
+        }
+
+        void OpenRegistration()
+        {
+            OpenAuthorization();
+            Do("call WindowAuthorization.OnClickSignIn", "wait 0.1");
+            Until(() => Scene == "Registration" && Find<WindowNickname>().countryName.text != "");
+        }
+
+        string RequestCode(string digits)
+        {
+            Do("set WindowSMS.inputNumberPhone " + digits, "call WindowSMS.EndEditTextPhoneNumber", "call WindowSMS.OnClickSendMeCodeBttn_1");
+            Until(() => Find<WindowSMS>().sendMeCodeImage.activeSelf);
+            return State.Locked(() => State.Codes["+7" + digits]);
+        }
+
+        [Fact]
+        public void RegistrationSignsUpAndThenSignsIn()
+        {
+            OpenRegistration();
+            string nick = "newbie" + State.NextId();
+            Do("set WindowNickname.nicknameText " + nick, "call WindowNickname.SendRequestNickname");
+            Until(() => Find<WindowSMS>() != null);
+            string digits = (7100000000 + State.NextId()).ToString();
+            string code = RequestCode(digits);
+            Do("set WindowSMS.smsVerify " + code, "call WindowSMS.OnClickVerify");
+            Assert.NotNull(Find<WindowPassword>());
+            Do("set WindowPassword.inputPassword secret9", "set WindowPassword.inputRepeatPassword secret9", "call WindowPassword.OnClickDone");
+            Do("set WindowAgreement.toggleIAgree true", "call WindowAgreement.OnToggleValueChanged");
+            Assert.True(Find<WindowAgreement>().btnYesAgreement.interactable);
+            Do("call WindowAgreement.OnClickFinishRegistration");
+            Until(() => Find<CWinSuccesReg>() != null);
+            Frames(4.1f);
+            Until(() => Scene == "MainMenu");
+            Assert.Equal(nick, PlayerPrefs.GetString("nickname"));
+            Assert.True(State.Locked(() => State.Users.Any(u => u.Phone == "+7" + digits && u.Password == "secret9")));
+        }
+
+        [Fact]
+        public void BackAndEscapeGoOneStepBack()
+        {
+            OpenRegistration();
+            var manager = Find<RegistrationManager>();
+            manager.WindowNickname.SetActive(false);
+            manager.WindowAgreement.SetActive(true);
+            Do("call WindowAgreement.OnClickBack");
+            Assert.True(manager.WindowPassword.activeSelf);
+            Do("key Escape", "wait 0.05");
+            Assert.True(manager.WindowSMS.activeSelf);
+            Do("call WindowSMS.OnClickBack");
+            Assert.True(manager.WindowNickname.activeSelf);
+            Do("key Escape", "wait 0.1");
+            Assert.Equal("Authorization", Scene);
+        }
+
+        [Fact]
+        public void RegistrationStepsRefuseBadInput()
+        {
+            var taken = NewUser();
+            OpenRegistration();
+            var nick = Find<WindowNickname>();
+            Do("set WindowNickname.nicknameText abc", "call WindowNickname.SendRequestNickname");
+            Assert.Equal(Text(274), nick.ErrorText_Nick.text);
+            Do("set WindowNickname.nicknameText " + taken.Nickname, "call WindowNickname.SendRequestNickname");
+            Until(() => nick.ErrorText_Nick.text == Text(250));
+            Assert.Null(Find<WindowSMS>());
+
+            nick.gameObject.SetActive(false);
+            Find<RegistrationManager>().WindowSMS.SetActive(true);
+            var sms = Find<WindowSMS>();
+            Do("set WindowSMS.inputNumberPhone " + taken.Phone.Substring(2), "call WindowSMS.EndEditTextPhoneNumber", "call WindowSMS.OnClickSendMeCodeBttn_1");
+            Until(() => sms.numberPhoneTextError.gameObject.activeSelf);
+            Assert.Equal(Text(276), sms.numberPhoneTextError.text);
+            RequestCode((7200000000 + State.NextId()).ToString());
+            Do("set WindowSMS.smsVerify 000000", "call WindowSMS.OnClickVerify");
+            Assert.Equal(Text(269), sms.textError.text);
+            Frames(61);
+            Assert.True(sms.sendMeCodeBttn_1.gameObject.activeSelf);
+            Assert.False(sms.verifyBttn.interactable);
+
+            sms.gameObject.SetActive(false);
+            Find<RegistrationManager>().WindowPassword.SetActive(true);
+            Do("set WindowPassword.inputPassword secret9", "set WindowPassword.inputRepeatPassword secret8", "call WindowPassword.OnClickDone");
+            Assert.Equal(Text(272), Find<WindowPassword>().passwordRepeatError.text);
+            Assert.Null(Find<WindowAgreement>());
+        }
+
+        [Fact]
+        public void RecoveredPasswordSignsIn()
+        {
+            var u = NewUser();
+            OpenAuthorization();
+            Do("call WindowAuthorization.OnClickForgotPassword", "set WindowPasswordRecovery.inputNumberPhone " + u.Phone.Substring(2),
+                "call WindowPasswordRecovery.OnClickSendMeCodeBttn_1");
+            var w = Find<WindowPasswordRecovery>();
+            Until(() => w.textReSendCode.gameObject.activeSelf);
+            string code = State.Locked(() => State.Codes[u.Phone]);
+            Do("set WindowPasswordRecovery.smsVerify " + code, "set WindowPasswordRecovery.inputPassword newpass1",
+                "set WindowPasswordRecovery.inputRepeatPassword newpass1", "call WindowPasswordRecovery.OnClickUpdatePassword");
+            Until(() => u.Password == "newpass1");
+            Do("call WindowPasswordRecovery.OnClickDone");
+            u.Password = "newpass1";
+            Do("set WindowAuthorization.inputNumberPhone " + u.Phone.Substring(2), "set WindowAuthorization.inputPasswordHide newpass1",
+                "call WindowAuthorization.OnClickLoginIn");
+            Until(() => Scene == "MainMenu");
+        }
+    }
+}
