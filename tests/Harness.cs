@@ -29,7 +29,7 @@ namespace Tests
             Server = GameServerHost.Create(new[] { "--urls", url });
             Server.App.StartAsync().GetAwaiter().GetResult();
             Environment.SetEnvironmentVariable("GAME_SERVER", url);
-            Runtime.Echo = false;
+            Runtime.Echo = Environment.GetEnvironmentVariable("ECHO") == "1";
             Player.Scenes.Register();
         }
 

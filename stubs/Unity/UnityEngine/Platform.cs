@@ -112,7 +112,7 @@ namespace UnityEngine
             JToken t = Data[key];
             return t != null && t.Type == JTokenType.String ? (string)t : defaultValue;
         }
-        public static void SetString(string key, string value) { Save(key, value); }
+        public static void SetString(string key, string value) { Save(key, value ?? ""); }
         public static int GetInt(string key, int defaultValue = 0)
         {
             JToken t = Data[key];
