@@ -64,8 +64,6 @@ namespace Player
                 .Alias("WindowPasswordRecovery.winCountrySelect", "windowCountrySelect")
                 .Inactive("windowPasswordRecovery")
                 .CountrySelect("windowCountrySelect")
-                .Add("windowIO", typeof(CWinIO))
-                .Inactive("windowIO")
                 .Add("interface", typeof(InterfaceController))
                 .With("InterfaceController.InterfaceRegistration", typeof(InterfaceRegistration))
                 .Add("Avatar1")
@@ -207,7 +205,7 @@ namespace Player
                 .Guide("winHelp", GuideInGame)
                 .With("GameRoomManager.sliderBetSwitch", typeof(CBetSlider))
                 .With("GameRoomManager.sliderBlindBetSwitch", typeof(CBetSlider))
-                .Inactive("winSwipeCard", "winAddMoneyForBet", "winAddMoneyForConfirm", "win_NFS_Purchase");
+                .Inactive("howMuchError", "winSwipeCard", "winAddMoneyForBet", "winAddMoneyForConfirm", "win_NFS_Purchase");
             // Windows and groups that the game shows only when their moment comes.
             foreach (string w in new[] { "windowAddMoney", "winAskQuestionAddMoney", "winAskConfirmAddMoney", "winNoMoney", "winNoMoneyForConfirm",
                 "winChat", "win_NFS_Warning", "imageDeckCard", "winYuoLose", "winIWinner", "winAzi", "winGameOver", "winExitGame",
