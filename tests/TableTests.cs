@@ -11,13 +11,18 @@ namespace Tests
     {
         public TableTests(ServerFixture f) : base(f) { }
 
-        /// <summary>Confirms the game, cuts the deck with a tap and waits for the bet request.</summary>
-        GameRoomManager ToBet(UserRecord u, RoomRecord room)
+        /// <summary>Confirms the game and cuts the deck with a tap.</summary>
+        void ConfirmAndCut(GameRoomManager g)
         {
-            var g = SitDown(u, room);
             Do("call GameRoomManager.OnPressConfirm");
             Until(() => g.winSwipeCard.activeSelf);
             Do("call CWinSwipeUp.OnPointerDown", "call CWinSwipeUp.OnPointerUp", "wait 0.8");
+        }
+
+        GameRoomManager ToBet(UserRecord u, RoomRecord room)
+        {
+            var g = SitDown(u, room);
+            ConfirmAndCut(g);
             Until(() => g.BetBtnGroup.activeSelf);
             return g;
         }
@@ -36,12 +41,9 @@ namespace Tests
             var me = Find<CMainPlayerIco>();
             Assert.Equal("Dealer bot", Find<CPlayerIco>().textNickName.text);
             Until(() => me.textPrice.text == "1 000");
-            Do("call GameRoomManager.OnPressConfirm");
-            Until(() => g.btnPass.gameObject.activeSelf);
-            Assert.False(g.btnPlay.interactable);
-            Until(() => g.winSwipeCard.activeSelf);
+            ConfirmAndCut(g);
+            Assert.True(g.btnPass.gameObject.activeSelf && !g.btnPlay.interactable);
             Assert.True(g.boardTimer.activeSelf);
-            Do("call CWinSwipeUp.OnPointerDown", "call CWinSwipeUp.OnPointerUp", "wait 0.8");
             Until(() => g.BetBtnGroup.activeSelf);
             Assert.True(Find<CPlayerIco>().icoDealer.gameObject.activeSelf);
             Assert.Equal("100", g.textBank.text);
@@ -67,6 +69,21 @@ namespace Tests
             Until(() => g.socketCannel.gameConfirm.Params.gameId > first && g.btnPlay.interactable);
             Assert.True(g.btnPlay.gameObject.activeSelf);
             Assert.Equal(winner == u.Id ? "1 100" : "600", me.textPrice.text);
+        }
+
+        [Fact]
+        public void SpecialWinShowsItsWindowThenANewGame()
+        {
+            var u = NewUser();
+            var room = NewRoom();
+            var g = SitDown(u, room);
+            var over = new JsonObject { ["id"] = 1, ["userWinnerId"] = u.Id, ["restart"] = 0, ["bank"] = 300, ["hasAZI"] = 1 };
+            for (int i = 1; i <= 9; i++) over["userPlayer" + i] = new JsonObject { ["id"] = i == 1 ? u.Id : 0 };
+            Push(room, "game_over", new JsonObject { ["params"] = over });
+            Until(() => g.winAzi.activeSelf);
+            Frames(3.1f);
+            Assert.False(g.winAzi.activeSelf);
+            Assert.False(g.winIWinner.activeSelf);
         }
 
         [Fact]
@@ -101,9 +118,7 @@ namespace Tests
             var g = SitDown(u, room);
             State.Locked(() => room.TableBalance[u.Id] = 450);
             Push(room, "game_balance", new JsonObject { ["result"] = new JsonObject { ["balance"] = 450, ["timestamp"] = State.Now() + 1000 } });
-            Do("call GameRoomManager.OnPressConfirm");
-            Until(() => g.winSwipeCard.activeSelf);
-            Do("call CWinSwipeUp.OnPointerDown", "call CWinSwipeUp.OnPointerUp", "wait 0.8");
+            ConfirmAndCut(g);
             Until(() => g.BetBtnGroup.activeSelf);
             Do("call GameRoomManager.OnPressBetRaise", "set GameRoomManager.sliderBetSwitch 1000", "call GameRoomManager.OnChangeBetSwitch");
             Assert.Equal(("500", "500"), (g.textMaxBet.text, g.textBetSwitch.text));
@@ -205,9 +220,7 @@ namespace Tests
             var room = NewRoom();
             var g = SitDown(u, room);
             State.Locked(() => room.TableBalance[u.Id] = 50);
-            Do("call GameRoomManager.OnPressConfirm");
-            Until(() => g.winSwipeCard.activeSelf);
-            Do("call CWinSwipeUp.OnPointerDown", "call CWinSwipeUp.OnPointerUp", "wait 0.8");
+            ConfirmAndCut(g);
             Until(() => g.win_NFS_Warning.activeSelf);
             Assert.Contains("50", g.win_NFS_TextWarning.text);
             Do("call GameRoomManager.On_NFS_PressContinueForPurchase");
