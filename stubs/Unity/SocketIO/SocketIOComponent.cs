@@ -33,7 +33,7 @@ namespace SocketIO
         /// <summary>Connects to url, mapped by GAME_SERVER.</summary>
         void Start()
         {
-            var uri = new Uri(GameServer.Map(url));
+            var uri = new Uri(ServerAddress.Map(url));
             var server = new UriBuilder(uri.Scheme == "wss" ? "https" : "http", uri.Host, uri.Port).Uri;
             client = new SocketIOClient.SocketIO(server, new SocketIOClient.SocketIOOptions
             {

@@ -62,10 +62,10 @@ namespace UnityEngine
         public float alpha { get; set; } = 1;
     }
 
+    /// <summary>No clip runs, so no state is ever entered.</summary>
     public struct AnimatorStateInfo
     {
-        internal string stateName;
-        public bool IsName(string name) { return stateName == name; }
+        public bool IsName(string name) { return false; }
     }
 
     public abstract class StateMachineBehaviour
@@ -100,7 +100,10 @@ namespace UnityEngine.Video
 
         public event EventHandler prepareCompleted;
         public event EventHandler loopPointReached;
+        // The blank clip never fails to play.
+#pragma warning disable CS0067
         public event ErrorEventHandler errorReceived;
+#pragma warning restore CS0067
 
         public bool isLooping { get; set; }
         public bool isPlaying { get; private set; }
@@ -126,7 +129,5 @@ namespace UnityEngine.Video
             if (!isLooping) isPlaying = false;
             loopPointReached?.Invoke(this);
         }
-
-        internal void RaiseError(string message) { errorReceived?.Invoke(this, message); }
     }
 }

@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public static class GameServer
+    public static class ServerAddress
     {
         /// <summary>The address with GAME_SERVER's scheme, host and port; ws for wss and ws when the setting is http.</summary>
         public static string Map(string url)
@@ -126,7 +126,7 @@ namespace UnityEngine.Networking
             using var cts = new CancellationTokenSource(timeout > 0 ? TimeSpan.FromSeconds(timeout) : Timeout.InfiniteTimeSpan);
             try
             {
-                var msg = new HttpRequestMessage(new HttpMethod(method), GameServer.Map(url));
+                var msg = new HttpRequestMessage(new HttpMethod(method), ServerAddress.Map(url));
                 if (uploadHandler?.data != null)
                 {
                     msg.Content = new ByteArrayContent(uploadHandler.data);

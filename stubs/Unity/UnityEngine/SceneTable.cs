@@ -91,7 +91,7 @@ namespace UnityEngine
 
         static bool Serialized(FieldInfo f)
         {
-            if (f.IsStatic || f.IsNotSerialized) return false;
+            if (f.IsStatic || f.IsDefined(typeof(NonSerializedAttribute), true)) return false;
             if (f.IsDefined(typeof(SerializeField), true)) return true;
             return f.IsPublic && !f.IsDefined(typeof(HideInInspector), true);
         }
