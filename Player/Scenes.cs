@@ -115,7 +115,7 @@ namespace Player
         static SceneTable MainMenu()
         {
             return new SceneTable()
-                .Add("MainMenuManager", typeof(MainMenuManager))
+                .Add("MainMenuManager", typeof(MainMenuManager), typeof(ProfileManager))
                 .Alias("MainMenuManager.WindowPlayerProfile", "windowPlayerProfile")
                 .Guide("winHelp", GuideInMenu)
                 .Add("winHelpStart", typeof(CWinHelpStart))
