@@ -172,8 +172,7 @@ namespace GameServer
                     var rooms = state.Rooms;
                     return new JsonObject
                     {
-                        ["page"] = page, ["totalPages"] = (rooms.Count + PageSize - 1) / PageSize, ["totalElements"] = rooms.Count,
-                        ["size"] = PageSize, ["content"] = new JsonArray(rooms.Skip((page - 1) * PageSize).Take(PageSize).Select(r => (JsonNode)state.RoomInfo(r)).ToArray()),
+                        ["page"] = page, ["totalPages"] = Pages(rooms), ["totalElements"] = rooms.Count, ["size"] = PageSize, ["content"] = Page(rooms, page),
                     };
                 }
 
@@ -184,8 +183,7 @@ namespace GameServer
                     var rooms = state.Rooms.Where(r => r.Name.Contains(query, StringComparison.OrdinalIgnoreCase)).ToList();
                     return new JsonObject
                     {
-                        ["query"] = query, ["page"] = page, ["countPages"] = (rooms.Count + PageSize - 1) / PageSize, ["perPage"] = PageSize,
-                        ["count"] = rooms.Count, ["list"] = new JsonArray(rooms.Skip((page - 1) * PageSize).Take(PageSize).Select(r => (JsonNode)state.RoomInfo(r)).ToArray()),
+                        ["query"] = query, ["page"] = page, ["countPages"] = Pages(rooms), ["perPage"] = PageSize, ["count"] = rooms.Count, ["list"] = Page(rooms, page),
                     };
                 }
 
@@ -267,14 +265,21 @@ namespace GameServer
             return new JsonObject { ["id"] = c.Id, ["userOwnerId"] = c.OwnerId, ["userFriendId"] = c.FriendId, ["created"] = c.Created, ["updated"] = c.Created };
         }
 
+        /// <summary>The user as the connection list sends it: the flags as numbers, no avatar id.</summary>
         JsonObject Friend(UserRecord u)
         {
-            return new JsonObject
-            {
-                ["id"] = u.Id, ["phone"] = u.Phone, ["phoneValid"] = 1, ["countryId"] = u.CountryId, ["nickname"] = u.Nickname,
-                ["about"] = u.About, ["licenceAccepted"] = 1, ["avatarURI"] = state.AvatarUri(u), ["lang"] = u.Lang,
-                ["gameTime"] = u.GameTime, ["gameCount"] = u.GameCount, ["gameStatusId"] = 1, ["created"] = u.Created, ["updated"] = u.Created,
-            };
+            JsonObject f = state.UserInfo(u);
+            f["phoneValid"] = 1;
+            f["licenceAccepted"] = 1;
+            f.Remove("avatarId");
+            return f;
+        }
+
+        static int Pages(List<RoomRecord> rooms) { return (rooms.Count + PageSize - 1) / PageSize; }
+
+        JsonArray Page(List<RoomRecord> rooms, int page)
+        {
+            return new JsonArray(rooms.Skip((page - 1) * PageSize).Take(PageSize).Select(r => (JsonNode)state.RoomInfo(r)).ToArray());
         }
 
         /// <summary>avatar_upload: the image is kept and served at the path the answer gives.</summary>

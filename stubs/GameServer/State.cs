@@ -32,6 +32,9 @@ namespace GameServer
         public ulong Created;
         public readonly ulong[] Seats = new ulong[9];
         public readonly Dictionary<ulong, uint> TableBalance = new Dictionary<ulong, uint>();
+
+        /// <summary>The chips that the user has brought to this table.</summary>
+        public uint Chips(ulong user) { return TableBalance.TryGetValue(user, out uint b) ? b : 0; }
     }
 
     public class Connection

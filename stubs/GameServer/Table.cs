@@ -137,7 +137,7 @@ namespace GameServer
 
         Task Balance(SocketClient c, RoomRecord room)
         {
-            uint balance = state.Locked(() => room.TableBalance.TryGetValue(c.userId, out uint b) ? b : 0);
+            uint balance = state.Locked(() => room.Chips(c.userId));
             return c.Emit("rpc", new JsonObject
             {
                 ["jsonrpc"] = 2, ["method"] = "game_balance", ["id"] = state.NextId(),
@@ -149,7 +149,7 @@ namespace GameServer
         {
             JsonObject type = state.RoomType(room.Type);
             uint min = (uint)type["min_bid"];
-            uint table = state.Locked(() => room.TableBalance.TryGetValue(c.userId, out uint b) ? b : 0);
+            uint table = state.Locked(() => room.Chips(c.userId));
             c.confirmRpc = state.NextId();
             c.confirmGame = state.NextId();
             await c.Emit("rpc_conf", new JsonObject
@@ -200,7 +200,7 @@ namespace GameServer
                         if (room == null || u == null) return "Unknown room";
                         if (amount > u.Balance) return "Not enough chips";
                         u.Balance -= amount;
-                        room.TableBalance[u.Id] = (room.TableBalance.TryGetValue(u.Id, out uint b) ? b : 0) + amount;
+                        room.TableBalance[u.Id] = room.Chips(u.Id) + amount;
                         return null;
                     });
                     await Ret(c, data["id"], new JsonObject { ["statusCode"] = 0, ["message"] = "" }, refused);
@@ -267,7 +267,7 @@ namespace GameServer
                 bank += min;
                 await Rpc(c, "bet", new JsonObject { ["gameId"] = gameId, ["userID"] = bot, ["bet"] = min, ["betBlind"] = 0, ["betPass"] = 0, ["betFold"] = 0, ["betVar"] = 1, ["bank"] = bank });
 
-                uint table = state.Locked(() => room.TableBalance.TryGetValue(me, out uint b) ? b : 0);
+                uint table = state.Locked(() => room.Chips(me));
                 await Rpc(c, "user_turn", new JsonObject { ["gameId"] = gameId, ["userID"] = me, ["requestedActionType"] = 1, ["timestamp"] = Now(), ["timeout"] = 30 });
                 JsonNode betAnswer = await Ask(c, "bet_request", new JsonObject
                 {
@@ -318,7 +318,7 @@ namespace GameServer
 
                 state.Locked(() =>
                 {
-                    if (winner == me) room.TableBalance[me] = (room.TableBalance.TryGetValue(me, out uint b) ? b : 0) + bank;
+                    if (winner == me) room.TableBalance[me] = room.Chips(me) + bank;
                     UserRecord u = state.User(me);
                     u.GameCount++;
                     u.GameTime += (long)Math.Ceiling((Now() - started) / 60000.0);

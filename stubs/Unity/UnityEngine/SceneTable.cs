@@ -184,19 +184,25 @@ namespace UnityEngine
             GameObject copy = Copy(source, null, objects, pairs);
             foreach (var (from, to) in pairs)
             {
-                bool script = from.GetType().Assembly != typeof(Object).Assembly;
-                for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
-                {
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        if (script ? !SceneTable.SceneFields(t).Contains(f) : typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType)) continue;
-                        f.SetValue(to, Map(f.GetValue(from), objects));
-                    }
-                }
+                Type type = from.GetType();
+                IEnumerable<FieldInfo> fields = type.Assembly != typeof(Object).Assembly ? SceneTable.SceneFields(type) : EngineFields(type);
+                foreach (FieldInfo f in fields) f.SetValue(to, Map(f.GetValue(from), objects));
                 if (from is Behaviour b) ((Behaviour)to).enabled = b.enabled;
             }
             copy.name = source.name + "(Clone)";
             return copy;
+        }
+
+        /// <summary>A stand-in component's own state; each copy keeps its own events.</summary>
+        static IEnumerable<FieldInfo> EngineFields(Type type)
+        {
+            for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType)) yield return f;
+                }
+            }
         }
 
         static object Map(object value, Dictionary<Object, Object> objects)
