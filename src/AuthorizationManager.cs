@@ -21,10 +21,10 @@ public class AuthorizationManager
         PlayerPrefs.SetString("accessToken", user.AccessToken);
         PlayerPrefs.SetString("userId", user.Id.ToString());
         PlayerPrefs.SetString("nickname", user.Nickname);
-        PlayerPrefs.SetString("about", user.About ?? "");
+        PlayerPrefs.SetString("about", user.About);
         PlayerPrefs.SetString("gameTime", user.GameTime.ToString());
         PlayerPrefs.SetString("gameCount", user.GameCount.ToString());
-        PlayerPrefs.SetString("avatarurl", user.AvatarURI ?? "");
+        PlayerPrefs.SetString("avatarurl", user.AvatarURI);
         // WindowProfileEdit reads the id as a number, so no avatar is stored as "0".
         PlayerPrefs.SetString("avatarid", (user.AvatarId ?? 0).ToString());
         PlayerPrefs.SetInt("countryId", user.CountryId);

@@ -41,11 +41,10 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, name = texture.name };
+            return new Sprite { texture = texture, name = texture.name };
         }
     }
 
@@ -58,8 +57,6 @@ namespace UnityEngine
     public class CanvasGroup : Component
     {
         public bool blocksRaycasts { get; set; } = true;
-        public bool interactable { get; set; } = true;
-        public float alpha { get; set; } = 1;
     }
 
     /// <summary>No clip runs, so no state is ever entered.</summary>

@@ -49,7 +49,6 @@ namespace UnityEngine
         public static bool autorotateToPortraitUpsideDown { get; set; }
         public static ScreenOrientation orientation { get; set; }
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static int width { get { return 1080; } }
         public static int height { get { return 1920; } }
     }
 
