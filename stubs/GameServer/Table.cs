@@ -94,13 +94,13 @@ namespace GameServer
 
         static ulong Now() { return State.Now(); }
 
-        /// <summary>A test's own call: sends any event to every socket of a room, as "rpc" with this method.</summary>
-        public Task Push(ulong roomId, string method, JsonObject body)
+        /// <summary>A test's own call: sends any event to every socket of a room, as "rpc" (or the channel given) with this method.</summary>
+        public Task Push(ulong roomId, string method, JsonObject body, string channel = "rpc")
         {
             body["jsonrpc"] = 2;
             body["method"] = method;
             body["id"] ??= state.NextId();
-            return Task.WhenAll(Room(roomId).Select(c => c.Emit("rpc", body.DeepClone())));
+            return Task.WhenAll(Room(roomId).Select(c => c.Emit(channel, body.DeepClone())));
         }
 
         List<SocketClient> Room(ulong roomId)

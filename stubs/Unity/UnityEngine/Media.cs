@@ -89,7 +89,8 @@ namespace UnityEngine
 
 namespace UnityEngine.Video
 {
-    /// <summary>Plays a blank clip of clipLength seconds of game time and raises the player's events.</summary>
+    /// <summary>Plays a blank clip of clipLength seconds of game time and raises the player's events; a url to a
+    /// file that is not there raises errorReceived instead, as Unity's player does.</summary>
     public class VideoPlayer : MonoBehaviour
     {
         public delegate void EventHandler(VideoPlayer source);
@@ -97,15 +98,13 @@ namespace UnityEngine.Video
 
         public event EventHandler prepareCompleted;
         public event EventHandler loopPointReached;
-        // The blank clip never fails to play.
-#pragma warning disable CS0067
         public event ErrorEventHandler errorReceived;
-#pragma warning restore CS0067
 
         public bool isLooping { get; set; }
         public bool isPlaying { get; private set; }
         public bool isPrepared { get; private set; }
         public float clipLength = 3f;
+        public string url { get; set; }
         public double time { get; private set; }
 
         public void Play() { isPlaying = true; }
@@ -116,6 +115,12 @@ namespace UnityEngine.Video
             if (!isPlaying) return;
             if (!isPrepared)
             {
+                if (!string.IsNullOrEmpty(url) && !System.IO.File.Exists(url))
+                {
+                    isPlaying = false;
+                    errorReceived?.Invoke(this, "Cannot read file " + url);
+                    return;
+                }
                 isPrepared = true;
                 prepareCompleted?.Invoke(this);
                 return;
