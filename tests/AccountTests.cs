@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -36,7 +37,7 @@ namespace Tests
         }
 
         [Fact]
-        public void RefusedSignInShowsTheError()
+        public void RefusedOrUnreadableSignInShowsTheErrorAndIsReported()
         {
             var u = NewUser();
             OpenAuthorization();
@@ -44,7 +45,29 @@ namespace Tests
                 "call WindowAuthorization.OnClickLoginIn");
             var w = Find<WindowAuthorization>();
             Until(() => w.errorAuthorization.gameObject.activeSelf);
+            Assert.True(Reported("sign_in. Response error text"));
+            Offline(() =>
+            {
+                Do("set WindowAuthorization.inputPasswordHide secret1", "call WindowAuthorization.OnClickLoginIn");
+                Until(() => w.errorAuthorization.gameObject.activeSelf);
+            }, ServerFixture.JunkServer.Value);
+            Assert.True(Reported("sign_in. Error response deserialize"));
             Assert.Equal("Authorization", Scene);
+        }
+
+        [Fact]
+        public void SignInNeedsTheCountryListWhichIsFetchedAgain()
+        {
+            Offline(() =>
+            {
+                Runtime.Start("Preloader");
+                Frames(0.1f);
+                Do("call PreloaderManager.OnPressSkipBTN", "wait 0.5", "set WindowAuthorization.inputNumberPhone 7011234567",
+                    "set WindowAuthorization.inputPasswordHide secret1", "call WindowAuthorization.OnClickLoginIn");
+                Assert.Equal(Text(273), Find<WindowAuthorization>().errorNumberPhoneText.text);
+            });
+            Frames(3);
+            Until(() => Find<WindowAuthorization>().textCountryCode.text != "");
         }
 
         [Fact]
@@ -146,11 +169,21 @@ namespace Tests
             nick.gameObject.SetActive(false);
             Find<RegistrationManager>().WindowSMS.SetActive(true);
             var sms = Find<WindowSMS>();
+            Do("set WindowSMS.inputNumberPhone 701123", "call WindowSMS.OnClickSendMeCodeBttn_1");
+            Assert.Equal(Text(267), sms.numberPhoneTextError.text);
             Do("set WindowSMS.inputNumberPhone " + taken.Phone.Substring(2), "call WindowSMS.EndEditTextPhoneNumber", "call WindowSMS.OnClickSendMeCodeBttn_1");
             Until(() => sms.numberPhoneTextError.gameObject.activeSelf);
             Assert.Equal(Text(276), sms.numberPhoneTextError.text);
-            RequestCode((7200000000 + State.NextId()).ToString());
-            Do("set WindowSMS.smsVerify 000000", "call WindowSMS.OnClickVerify");
+            Offline(() =>
+            {
+                Do("set WindowSMS.inputNumberPhone 7300000000", "call WindowSMS.EndEditTextPhoneNumber", "call WindowSMS.OnClickSendMeCodeBttn_1");
+                Until(() => sms.numberPhoneTextError.gameObject.activeSelf);
+            }, ServerFixture.JunkServer.Value);
+            Assert.True(Reported("phone_sms_confirm. Error response deserialize"));
+            string code = RequestCode((7200000000 + State.NextId()).ToString());
+            Do("set WindowSMS.smsVerify 12345", "call WindowSMS.OnClickVerify");
+            Assert.Equal(Text(277), sms.textError.text);
+            Do("set WindowSMS.smsVerify " + (code == "000000" ? "111111" : "000000"), "call WindowSMS.OnClickVerify");
             Assert.Equal(Text(269), sms.textError.text);
             Frames(61);
             Assert.True(sms.sendMeCodeBttn_1.gameObject.activeSelf);
@@ -158,9 +191,45 @@ namespace Tests
 
             sms.gameObject.SetActive(false);
             Find<RegistrationManager>().WindowPassword.SetActive(true);
-            Do("set WindowPassword.inputPassword secret9", "set WindowPassword.inputRepeatPassword secret8", "call WindowPassword.OnClickDone");
-            Assert.Equal(Text(272), Find<WindowPassword>().passwordRepeatError.text);
+            var password = Find<WindowPassword>();
+            Do("set WindowPassword.inputPassword secre", "set WindowPassword.inputRepeatPassword secre", "call WindowPassword.OnClickDone");
+            Assert.Equal(Text(278), password.passwordStartError.text);
+            Do("set WindowPassword.inputPassword secret9", "set WindowPassword.inputRepeatPassword", "call WindowPassword.OnClickDone");
+            Assert.Equal(Text(278), password.passwordRepeatError.text);
+            Do("set WindowPassword.inputRepeatPassword secret8", "call WindowPassword.OnClickDone");
+            Assert.Equal(Text(272), password.passwordRepeatError.text);
             Assert.Null(Find<WindowAgreement>());
+        }
+
+        [Fact]
+        public void RecoveryStepsRefuseBadInput()
+        {
+            var u = NewUser();
+            OpenAuthorization();
+            Do("call WindowAuthorization.OnClickForgotPassword");
+            var w = Find<WindowPasswordRecovery>();
+            foreach (var (digits, id) in new[] { ("", 266u), ("701123", 267u) })
+            {
+                Do("set WindowPasswordRecovery.inputNumberPhone " + digits, "call WindowPasswordRecovery.OnClickSendMeCodeBttn_1");
+                Assert.Equal(Text(id), w.errorNumberPhoneText.text);
+            }
+            Do("set WindowPasswordRecovery.inputNumberPhone " + u.Phone.Substring(2), "call WindowPasswordRecovery.OnClickSendMeCodeBttn_1");
+            Until(() => w.textReSendCode.gameObject.activeSelf);
+            string code = State.Locked(() => State.Codes[u.Phone]);
+            (string sms, string password, string repeat, Text shown, uint id)[] cases =
+            {
+                ("12345", "newpass1", "newpass1", w.errorCodeText, 268), (code == "000000" ? "111111" : "000000", "newpass1", "newpass1", w.errorCodeText, 269),
+                (code, "", "", w.passwordStartError, 270), (code, "newpa", "newpa", w.passwordStartError, 271),
+                (code, "newpass1", "", w.passwordRepeatError, 270), (code, "newpass1", "newpass2", w.passwordRepeatError, 272),
+            };
+            foreach (var c in cases)
+            {
+                Do("set WindowPasswordRecovery.smsVerify " + c.sms, "set WindowPasswordRecovery.inputPassword " + c.password,
+                    "set WindowPasswordRecovery.inputRepeatPassword " + c.repeat, "call WindowPasswordRecovery.OnClickUpdatePassword", "wait 0.2");
+                Assert.True(c.shown.gameObject.activeSelf);
+                Assert.Equal(Text(c.id), c.shown.text);
+            }
+            Assert.Equal("secret1", u.Password);
         }
 
         [Fact]

@@ -4,7 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using GameServer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -21,17 +23,45 @@ namespace Tests
 
         public ServerFixture()
         {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            string url = "http://127.0.0.1:" + port;
+            string url = FreeUrl();
             Server = GameServerHost.Create(new[] { "--urls", url });
             Server.App.StartAsync().GetAwaiter().GetResult();
             Environment.SetEnvironmentVariable("GAME_SERVER", url);
             Runtime.Echo = Environment.GetEnvironmentVariable("ECHO") == "1";
             Player.Scenes.Register();
         }
+
+        /// <summary>A loopback address that nothing listens on.</summary>
+        public static string FreeUrl()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return "http://127.0.0.1:" + port;
+        }
+
+        /// <summary>A server that answers every call with a proxy's HTML error page.</summary>
+        public static readonly Lazy<string> JunkServer = new Lazy<string>(() =>
+        {
+            string url = FreeUrl();
+            var listener = new HttpListener();
+            listener.Prefixes.Add(url + "/");
+            listener.Start();
+            Task.Run(async () =>
+            {
+                while (true)
+                {
+                    HttpListenerContext c = await listener.GetContextAsync();
+                    byte[] page = Encoding.UTF8.GetBytes("<html><body>502 Bad Gateway</body></html>");
+                    c.Response.StatusCode = 502;
+                    c.Response.ContentType = "text/html";
+                    c.Response.OutputStream.Write(page);
+                    c.Response.Close();
+                }
+            });
+            return url;
+        });
 
         public void Dispose()
         {
@@ -62,6 +92,9 @@ namespace Tests
 
         protected static T Find<T>() { return Runtime.FindAll<T>().FirstOrDefault(); }
 
+        /// <summary>Whether the last user report holds the text.</summary>
+        protected static bool Reported(string text) { return UserReportingScript.Reports.LastOrDefault()?.Contains(text) == true; }
+
         /// <summary>Lets seconds of game time pass.</summary>
         protected static void Frames(float seconds)
         {
@@ -91,6 +124,15 @@ namespace Tests
                 Runtime.Frame(0.05f);
                 Frames(wait);
             }
+        }
+
+        /// <summary>Runs the action with GAME_SERVER pointing elsewhere, by default where nothing answers, then brings the server back.</summary>
+        protected static void Offline(Action action, string server = null)
+        {
+            string live = Environment.GetEnvironmentVariable("GAME_SERVER");
+            Environment.SetEnvironmentVariable("GAME_SERVER", server ?? ServerFixture.FreeUrl());
+            try { action(); }
+            finally { Environment.SetEnvironmentVariable("GAME_SERVER", live); }
         }
 
         protected UserRecord NewUser(uint balance = 100000)

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,7 +20,7 @@ namespace Tests
         [Fact]
         public void LobbyReadsEveryPageRefreshesAndSearches()
         {
-            while (State.Locked(() => State.Rooms.Count) <= 10) NewRoom();
+            while (State.Locked(() => State.Rooms.Count(r => r.Name.StartsWith("room"))) <= 10) NewRoom();
             OpenLobby();
             var rows = Runtime.FindAll<CRoomItem>();
             Assert.Equal(233, (int)(rows[0].GetComponent<Image>().color.r * 255 + 0.5f));
@@ -30,8 +31,11 @@ namespace Tests
             Frames(15.1f);
             Until(() => Runtime.FindAll<CRoomItem>().Any(r => r.textNameRoom.text == added.Name));
 
-            Do("set WindowRooms.inputSearch " + added.Name, "call WindowRooms.OnClickStartSearch");
-            Until(() => Runtime.FindAll<CRoomItem>().Count == 1);
+            Do("set WindowRooms.inputSearch room", "call WindowRooms.OnClickStartSearch");
+            int found = State.Locked(() => State.Rooms.Count(r => r.Name.Contains("room", StringComparison.OrdinalIgnoreCase)));
+            Until(() => Runtime.FindAll<CRoomItem>().Count == found);
+            Frames(1);
+            Assert.Equal(found, Runtime.FindAll<CRoomItem>().Count);
             Do("call WindowRooms.OnClickBackToAll");
             Until(() => Runtime.FindAll<CRoomItem>().Count == State.Locked(() => State.Rooms.Count));
         }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using GameServer;
 using Newtonsoft.Json;
 using NORROREL;
@@ -17,24 +15,6 @@ namespace Tests
         public MenuTests(ServerFixture f) : base(f) { }
 
         static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAEAAAAAwCAIAAAAuKetIAAAAH0lEQVR42u3BAQEAAACCIP+vbkhAAQAAAAAAAAAALwYkMAABdG+8JQAAAABJRU5ErkJggg==");
-
-        static string DeadServer()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            string url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return url;
-        }
-
-        /// <summary>Runs the action with the server out of reach, then brings it back.</summary>
-        static void Offline(Action action)
-        {
-            string live = Environment.GetEnvironmentVariable("GAME_SERVER");
-            Environment.SetEnvironmentVariable("GAME_SERVER", DeadServer());
-            try { action(); }
-            finally { Environment.SetEnvironmentVariable("GAME_SERVER", live); }
-        }
 
         [Fact]
         public void MainMenuShowsTheBalanceAndOpensEachWindow()
@@ -58,6 +38,25 @@ namespace Tests
             Assert.True(Find<WindowMainMenu>().windowExit.activeSelf);
             Do("call WindowMainMenu.OnWinExitRoomYes");
             Assert.Equal("Authorization", Scene);
+        }
+
+        [Fact]
+        public void RefusedOrUnreadableMenuAnswersAreReportedAndTheMenuStays()
+        {
+            SignIn(NewUser());
+            PlayerPrefs.SetString("accessToken", "expired");
+            void OpenBoth(string error)
+            {
+                foreach (var (call, method) in new[] { ("OnClickNotifications", "notification_list"), ("OnClickPlayerProfile", "profile_get") })
+                {
+                    Do("call WindowMainMenu." + call);
+                    Until(() => Reported(method + ". " + error));
+                    Frames(0.2f);
+                    Assert.NotNull(Find<WindowMainMenu>());
+                }
+            }
+            OpenBoth("Response error text");
+            Offline(() => OpenBoth("Error response deserialize"), ServerFixture.JunkServer.Value);
         }
 
         [Fact]
@@ -168,9 +167,10 @@ namespace Tests
             SignIn(NewUser());
             Offline(() =>
             {
-                Do("call WindowMainMenu.OnClickWindowHelp", "wait 1");
-                Assert.Empty(Runtime.FindAll<CHelpLevel0>());
-            });
+                Do("call WindowMainMenu.OnClickWindowHelp");
+                Until(() => Reported("help_get. Error response deserialize"));
+            }, ServerFixture.JunkServer.Value);
+            Assert.Empty(Runtime.FindAll<CHelpLevel0>());
             Frames(4.5f);
             Until(() => Runtime.FindAll<CHelpLevel0>().Count == 2);
         }

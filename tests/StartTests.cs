@@ -22,11 +22,16 @@ namespace Tests
         }
 
         [Fact]
-        public void SkipLoadsAuthorizationAtOnce()
+        public void SkipOrAVideoErrorLoadsAuthorizationAtOnce()
         {
             Runtime.Start("Preloader");
             Frames(0.1f);
             Do("call PreloaderManager.OnPressSkipBTN", "wait 0.05");
+            Assert.Equal("Authorization", Scene);
+
+            Runtime.Start("Preloader");
+            Find<UnityEngine.Video.VideoPlayer>().url = "intro-missing.mp4";
+            Frames(0.2f);
             Assert.Equal("Authorization", Scene);
         }
 

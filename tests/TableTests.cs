@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
+using System.Threading;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -27,9 +29,9 @@ namespace Tests
             return g;
         }
 
-        void Push(RoomRecord room, string method, JsonObject body)
+        void Push(RoomRecord room, string method, JsonObject body, string channel = "rpc")
         {
-            fixture.Server.Table.Push(room.Id, method, body).Wait();
+            fixture.Server.Table.Push(room.Id, method, body, channel).Wait();
         }
 
         [Fact]
@@ -194,6 +196,26 @@ namespace Tests
             Frames(5.1f);
             Assert.False(me.Replica.activeSelf);
             Assert.False(bot.Replica.activeSelf);
+        }
+
+        [Fact]
+        public void ServerMessagesGoByTheirMethodAndRepliesByTheirRpcId()
+        {
+            var room = NewRoom();
+            var g = SitDown(NewUser(), room);
+            g.btnBlindGroup.SetActive(true);
+            Push(room, "blind_bet_timeout", new JsonObject());
+            Until(() => !g.btnBlindGroup.activeSelf);
+            Push(room, "game_balance", new JsonObject { ["result"] = "unreadable" });
+            Until(() => Reported("MySocket::GameResponse"));
+
+            Push(room, "stray", new JsonObject { ["result"] = new JsonObject { ["statusCode"] = 0 } }, "rpc_ret");
+            Thread.Sleep(300);
+            var replies = new List<string>();
+            g.socketCannel.WSCharge(100, e => replies.Add(e.data.ToString()));
+            Until(() => replies.Count > 0);
+            Frames(0.5f);
+            Assert.DoesNotContain("stray", replies.Single());
         }
 
         [Fact]
