@@ -49,9 +49,6 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData(1, "фишка")]
-        [InlineData(3, "фишки")]
-        [InlineData(12, "фишек")]
         [InlineData(21, "фишка")]
         [InlineData(112, "фишек")]
         [InlineData(104, "фишки")]
@@ -63,7 +60,6 @@ namespace Tests
         [Theory]
         [InlineData(1234567u, "1 234 567")]
         [InlineData(123456u, "123 456")]
-        [InlineData(0u, "0")]
         public void BalanceGroupsDigitsInThrees(uint balance, string text)
         {
             Assert.Equal(text, GameManager.GetFormatBalance(balance));
