@@ -11,6 +11,9 @@ namespace Tests
 
         static string Text(uint id) { return Clocalization.GetLocalizationText(id); }
 
+        /// <summary>A six-digit code other than the one the server sent.</summary>
+        static string WrongCode(string code) { return code == "000000" ? "111111" : "000000"; }
+
         [Fact]
         public void PickedCountryFromTheFilteredListSetsTheSignInCode()
         {
@@ -183,7 +186,7 @@ namespace Tests
             string code = RequestCode((7200000000 + State.NextId()).ToString());
             Do("set WindowSMS.smsVerify 12345", "call WindowSMS.OnClickVerify");
             Assert.Equal(Text(277), sms.textError.text);
-            Do("set WindowSMS.smsVerify " + (code == "000000" ? "111111" : "000000"), "call WindowSMS.OnClickVerify");
+            Do("set WindowSMS.smsVerify " + WrongCode(code), "call WindowSMS.OnClickVerify");
             Assert.Equal(Text(269), sms.textError.text);
             Frames(61);
             Assert.True(sms.sendMeCodeBttn_1.gameObject.activeSelf);
@@ -218,7 +221,7 @@ namespace Tests
             string code = State.Locked(() => State.Codes[u.Phone]);
             (string sms, string password, string repeat, Text shown, uint id)[] cases =
             {
-                ("12345", "newpass1", "newpass1", w.errorCodeText, 268), (code == "000000" ? "111111" : "000000", "newpass1", "newpass1", w.errorCodeText, 269),
+                ("12345", "newpass1", "newpass1", w.errorCodeText, 268), (WrongCode(code), "newpass1", "newpass1", w.errorCodeText, 269),
                 (code, "", "", w.passwordStartError, 270), (code, "newpa", "newpa", w.passwordStartError, 271),
                 (code, "newpass1", "", w.passwordRepeatError, 270), (code, "newpass1", "newpass2", w.passwordRepeatError, 272),
             };

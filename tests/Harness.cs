@@ -48,12 +48,12 @@ namespace Tests
             var listener = new HttpListener();
             listener.Prefixes.Add(url + "/");
             listener.Start();
+            byte[] page = Encoding.UTF8.GetBytes("<html><body>502 Bad Gateway</body></html>");
             Task.Run(async () =>
             {
                 while (true)
                 {
                     HttpListenerContext c = await listener.GetContextAsync();
-                    byte[] page = Encoding.UTF8.GetBytes("<html><body>502 Bad Gateway</body></html>");
                     c.Response.StatusCode = 502;
                     c.Response.ContentType = "text/html";
                     c.Response.OutputStream.Write(page);
