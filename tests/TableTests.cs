@@ -141,16 +141,16 @@ namespace Tests
         {
             var room = NewRoom();
             var g = SitDown(NewUser(), room);
-            ulong bot = State.Locked(() => State.Bot.Id);
+            ulong bot = State.Locked(() => State.Bot.Id), now = State.Now();
             Push(room, "game_log", new JsonObject
             {
                 ["params"] = new JsonObject
                 {
-                    ["GameRoomId"] = room.Id, ["GameId"] = 1, ["Trump"] = "kh", ["Bank"] = 300, ["timestamp"] = State.Now(), ["Deck"] = new JsonArray("6c", "7c"),
+                    ["GameRoomId"] = room.Id, ["GameId"] = 1, ["Trump"] = "kh", ["Bank"] = 300, ["timestamp"] = now, ["Deck"] = new JsonArray("6c", "7c"),
                     ["Players"] = new JsonArray(new JsonObject
                     {
                         ["UserId"] = bot, ["Seat"] = 1, ["TotalBet"] = 200, ["WonRoundCount"] = 1, ["Status"] = 1, ["IsActive"] = 1,
-                        ["TimerValue"] = 20, ["TimerStartedAt"] = State.Now() - 5000, ["betVar"] = 1, ["IsDealer"] = 1,
+                        ["TimerValue"] = 20, ["TimerStartedAt"] = now - 5000, ["betVar"] = 1, ["IsDealer"] = 1,
                     }),
                 },
             });
