@@ -61,6 +61,14 @@ public class WindowSMS : Window
 		winCountry.Show(this);
 	}
 
+	private void SelectedCountry(int index)
+	{
+		indexCountry = index;
+		RegistrationManager.Instance.countryIndex = index;
+		RegistrationManager.Instance.countryId = phoneCodes.GetCountry(index).Id;
+		textCodeCountry.text = "+" + phoneCodes.GetCountry(index).Code;
+	}
+
 	void OnEnable()
 	{
 		indexCountry = RegistrationManager.Instance.countryIndex;

@@ -14,18 +14,35 @@ namespace Tests
         /// <summary>A six-digit code other than the one the server sent.</summary>
         static string WrongCode(string code) { return code == "000000" ? "111111" : "000000"; }
 
-        [Fact]
-        public void PickedCountryFromTheFilteredListSetsTheSignInCode()
+        /// <summary>Opens the window's country list, filters it by the typed text and picks the one row left.</summary>
+        static void PickCountry(string window, string typed)
         {
-            OpenAuthorization();
-            Do("call WindowAuthorization.OnClickSelectCountry");
+            Do("call " + window + ".OnClickSelectCountry");
             Until(() => Runtime.FindAll<CCountryItem>().Count == 5);
-            Do("call CWinCountrySelect.OnClickSearch", "keyboard kyr", "wait 0.1", "keyboard done", "wait 0.1");
+            Do("call CWinCountrySelect.OnClickSearch", "keyboard " + typed, "wait 0.1", "keyboard done", "wait 0.1");
             Assert.Single(Runtime.FindAll<CCountryItem>());
             Do("call CCountryItem.OnClickCountry");
+            Assert.Null(Find<CWinCountrySelect>());
+        }
+
+        [Fact]
+        public void PickedCountryFromTheFilteredListSetsTheSignInAndSmsCode()
+        {
+            OpenAuthorization();
+            PickCountry("WindowAuthorization", "kyr");
             Assert.Equal("+996", Find<WindowAuthorization>().textCountryCode.text);
             Assert.Equal("Kyrgyzstan", PlayerPrefs.GetString("userCountryName"));
-            Assert.Null(Find<CWinCountrySelect>());
+
+            Do("call WindowAuthorization.OnClickSignIn", "wait 0.1");
+            Until(() => Scene == "Registration" && Find<WindowNickname>().countryName.text != "");
+            Do("set WindowNickname.nicknameText newbie" + State.NextId(), "call WindowNickname.SendRequestNickname");
+            Until(() => Find<WindowSMS>() != null);
+            PickCountry("WindowSMS", "uzb");
+            Assert.Equal("+998", Find<WindowSMS>().textCodeCountry.text);
+            string digits = (7100000000 + State.NextId()).ToString();
+            Do("set WindowSMS.inputNumberPhone " + digits, "call WindowSMS.EndEditTextPhoneNumber", "call WindowSMS.OnClickSendMeCodeBttn_1");
+            Until(() => Find<WindowSMS>().sendMeCodeImage.activeSelf);
+            Assert.True(State.Locked(() => State.Codes.ContainsKey("+998" + digits)));
         }
 
         [Fact]
