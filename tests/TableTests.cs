@@ -89,12 +89,26 @@ namespace Tests
         }
 
         [Fact]
-        public void PassFoldsTheCardsAndTheBotWins()
+        public void PassAfterPlayOrAtTheBetFoldsAndTheBotWins()
         {
             var u = NewUser();
-            var g = ToBet(u, NewRoom());
-            Do("call GameRoomManager.OnPressBetPass");
+            var g = SitDown(u, NewRoom());
+            Do("call GameRoomManager.OnPressConfirm");
+            Until(() => g.btnPass.gameObject.activeSelf);
+            Do("call GameRoomManager.OnPressPass");
             Until(() => g.socketCannel.gameOver != null);
+            Assert.NotEqual(u.Id, Convert.ToUInt64(g.socketCannel.gameOver.Params.userWinnerId));
+            Assert.Null(g.socketCannel.betRequest);
+            Assert.False(g.winSwipeCard.activeSelf);
+            Assert.Equal("1 000", Find<CMainPlayerIco>().textPrice.text);
+
+            ulong first = g.socketCannel.gameOver.Params.id;
+            Frames(5.1f);
+            Until(() => g.socketCannel.gameConfirm.Params.gameId > first && g.btnPlay.interactable);
+            ConfirmAndCut(g);
+            Until(() => g.BetBtnGroup.activeSelf);
+            Do("call GameRoomManager.OnPressBetPass");
+            Until(() => g.socketCannel.gameOver.Params.id > first);
             Assert.NotEqual(u.Id, Convert.ToUInt64(g.socketCannel.gameOver.Params.userWinnerId));
             Assert.False(g.card1.GetComponent<CCardsObject>().IsCard());
         }

@@ -53,6 +53,7 @@ namespace GameServer
         }
 
         static string Str(JsonObject p, string key) { return p[key]?.ToString(); }
+        static string Need(JsonObject p, string key) { return Str(p, key) ?? throw new RpcError(400, "Missing parameter " + key); }
 
         static ulong Num(JsonObject p, string key)
         {
@@ -88,14 +89,14 @@ namespace GameServer
 
                 case "phone_sms_confirm":
                 {
-                    string phone = Str(p, "phone");
+                    string phone = Need(p, "phone");
                     if (state.Users.Any(u => u.Phone == phone)) throw new RpcError(409, "This number already exists");
                     return CodeAnswer(phone);
                 }
 
                 case "password_recovery":
                 {
-                    string phone = Str(p, "phone");
+                    string phone = Need(p, "phone");
                     if (!state.Users.Any(u => u.Phone == phone)) throw new RpcError(404, "Unknown phone");
                     return CodeAnswer(phone);
                 }

@@ -19,6 +19,8 @@ namespace GameServer
         readonly SemaphoreSlim sending = new SemaphoreSlim(1, 1);
         internal readonly ConcurrentDictionary<ulong, TaskCompletionSource<JsonNode>> pending = new ConcurrentDictionary<ulong, TaskCompletionSource<JsonNode>>();
         internal ulong userId, roomId, confirmRpc, confirmGame;
+        /// <summary>Cancelled when the client folds the hand being played.</summary>
+        internal CancellationTokenSource fold = new CancellationTokenSource();
         internal readonly string sid = Guid.NewGuid().ToString("N");
 
         public SocketClient(WebSocket ws) { this.ws = ws; }
@@ -132,7 +134,15 @@ namespace GameServer
             var answer = new TaskCompletionSource<JsonNode>(TaskCreationOptions.RunContinuationsAsynchronously);
             c.pending[id] = answer;
             await c.Emit("rpc", new JsonObject { ["jsonrpc"] = 2, ["method"] = method, ["id"] = id, ["params"] = p });
-            return await answer.Task;
+            try { return await answer.Task.WaitAsync(c.fold.Token); }
+            finally { c.pending.TryRemove(id, out _); }
+        }
+
+        /// <summary>The room and its seats, to every client at the table.</summary>
+        async Task RoomUpdate(RoomRecord room)
+        {
+            JsonObject info = state.Locked(() => state.RoomInfo(room));
+            foreach (SocketClient c in Room(room.Id)) await Rpc(c, "game_room_update", new JsonObject { ["gameRoomId"] = room.Id, ["gameRoom"] = info.DeepClone() });
         }
 
         Task Balance(SocketClient c, RoomRecord room)
@@ -181,7 +191,7 @@ namespace GameServer
                     room = state.Locked(() => state.Room(c.roomId));
                     if (room == null) return;
                     lock (clients) clients.Add(c);
-                    await Rpc(c, "game_room_update", new JsonObject { ["gameRoomId"] = room.Id, ["gameRoom"] = state.Locked(() => state.RoomInfo(room)) });
+                    await RoomUpdate(room);
                     await Balance(c, room);
                     await Confirm(c, room);
                     break;
@@ -223,6 +233,11 @@ namespace GameServer
                     });
                     await Ret(c, data["id"], new JsonObject { ["gameRoomId"] = c.roomId, ["сonfirmation"] = 1 });
                     Leave(c);
+                    if (room != null) await RoomUpdate(room);
+                    break;
+
+                case "bet_fold":
+                    c.fold.Cancel();
                     break;
 
                 case "message_send":
@@ -246,23 +261,29 @@ namespace GameServer
 
         async Task PlayHand(SocketClient c, RoomRecord room, ulong gameId)
         {
+            JsonObject type = state.RoomType(room.Type);
+            uint min = (uint)type["min_bid"], max = (uint)type["bid_threshold"];
+            ulong me = c.userId, bot = state.Locked(() => state.Bot.Id);
+            ulong started = Now();
+            var deck = Ranks.SelectMany(r => Suits.Select(s => r + s)).OrderBy(_ => random.Next()).ToList();
+            string[] mine = deck.Take(3).ToArray(), bots = deck.Skip(3).Take(3).ToArray();
+            string trump = deck[6];
+            uint bank = 0;
+            ulong winner = bot;
+            bool cut = false;
+            c.fold = new CancellationTokenSource();
             try
             {
-                JsonObject type = state.RoomType(room.Type);
-                uint min = (uint)type["min_bid"], max = (uint)type["bid_threshold"];
-                ulong me = c.userId, bot = state.Locked(() => state.Bot.Id);
-                ulong started = Now();
-                var deck = Ranks.SelectMany(r => Suits.Select(s => r + s)).OrderBy(_ => random.Next()).ToList();
-                string[] mine = deck.Take(3).ToArray(), bots = deck.Skip(3).Take(3).ToArray();
-                string trump = deck[6];
-                uint bank = 0;
-
                 await Rpc(c, "game_start", new JsonObject { ["gameId"] = gameId, ["timestamp"] = Now(), ["timeout"] = 15 });
                 await Ask(c, "slide_card_deck_request", new JsonObject { ["gameId"] = gameId, ["timestamp"] = Now(), ["timeout"] = 15 });
                 await Rpc(c, "slide_card_deck", new JsonObject { ["gameId"] = gameId });
+                cut = true;
                 await Rpc(c, "set_dealer", new JsonObject { ["dealerId"] = bot, ["bank"] = bank, ["startBank"] = bank });
                 await Rpc(c, "card_distribution", new JsonObject { ["gameId"] = gameId, ["userID"] = me, ["card1"] = mine[0], ["card2"] = mine[1], ["card3"] = mine[2] });
                 await Rpc(c, "trump_declare", new JsonObject { ["gameId"] = gameId, ["trump"] = trump });
+                // The client lays the deal out in 2 s for up to 2 seated players, 3 s for up to 5 and 4 s above.
+                int seated = state.Locked(() => room.Seats.Count(s => s != 0));
+                await Task.Delay(500 + (seated <= 2 ? 2000 : seated <= 5 ? 3000 : 4000), c.fold.Token);
 
                 bank += min;
                 await Rpc(c, "bet", new JsonObject { ["gameId"] = gameId, ["userID"] = bot, ["bet"] = min, ["betBlind"] = 0, ["betPass"] = 0, ["betFold"] = 0, ["betVar"] = 1, ["bank"] = bank });
@@ -289,7 +310,6 @@ namespace GameServer
                 });
                 await Balance(c, room);
 
-                ulong winner = bot;
                 if (!fold)
                 {
                     await Rpc(c, "user_turn", new JsonObject { ["gameId"] = gameId, ["userID"] = me, ["requestedActionType"] = 2, ["timestamp"] = Now(), ["timeout"] = 30 });
@@ -306,29 +326,42 @@ namespace GameServer
                     winner = Beats(answer, card, trump) ? bot : me;
                     await Rpc(c, "game_round", new JsonObject { ["gameId"] = gameId, ["userID"] = winner });
                 }
-
-                var over = new JsonObject
-                {
-                    ["id"] = gameId, ["playersCount"] = 2, ["userWinnerId"] = winner, ["restart"] = 0, ["bank"] = bank, ["hasAZI"] = 0,
-                    ["gameRoomId"] = room.Id, ["startedAt"] = started, ["endedAt"] = Now(), ["trump"] = trump, ["dealerId"] = bot, ["maxBetUserId"] = me,
-                };
-                ulong[] players = { me, bot };
-                for (int i = 0; i < 9; i++) over["userPlayer" + (i + 1)] = new JsonObject { ["id"] = i < players.Length ? players[i] : 0, ["status"] = i < players.Length ? 1 : 0 };
-                await Rpc(c, "game_over", over);
-
-                state.Locked(() =>
-                {
-                    if (winner == me) room.TableBalance[me] = room.Chips(me) + bank;
-                    UserRecord u = state.User(me);
-                    u.GameCount++;
-                    u.GameTime += (long)Math.Ceiling((Now() - started) / 60000.0);
-                    return 0;
-                });
-                await Balance(c, room);
-                await Task.Delay(2000);
-                await Confirm(c, room);
             }
-            catch (TaskCanceledException) { }
+            catch (TaskCanceledException) when (c.fold.IsCancellationRequested)
+            {
+                // A fold takes the player out of the hand, and the house's bot, the only one left, wins it.
+                // A deck cut that the player was asked for is done without them.
+                if (!cut) await Rpc(c, "slide_card_deck", new JsonObject { ["gameId"] = gameId });
+                await Rpc(c, "bet", new JsonObject
+                {
+                    ["gameId"] = gameId, ["userID"] = me, ["bet"] = 0, ["betBlind"] = 0, ["betPass"] = 0, ["betFold"] = 1, ["betVar"] = 1, ["bank"] = bank,
+                });
+            }
+            catch (TaskCanceledException)
+            {
+                return;
+            }
+
+            var over = new JsonObject
+            {
+                ["id"] = gameId, ["playersCount"] = 2, ["userWinnerId"] = winner, ["restart"] = 0, ["bank"] = bank, ["hasAZI"] = 0,
+                ["gameRoomId"] = room.Id, ["startedAt"] = started, ["endedAt"] = Now(), ["trump"] = trump, ["dealerId"] = bot, ["maxBetUserId"] = me,
+            };
+            ulong[] players = { me, bot };
+            for (int i = 0; i < 9; i++) over["userPlayer" + (i + 1)] = new JsonObject { ["id"] = i < players.Length ? players[i] : 0, ["status"] = i < players.Length ? 1 : 0 };
+            await Rpc(c, "game_over", over);
+
+            state.Locked(() =>
+            {
+                if (winner == me) room.TableBalance[me] = room.Chips(me) + bank;
+                UserRecord u = state.User(me);
+                u.GameCount++;
+                u.GameTime += (long)Math.Ceiling((Now() - started) / 60000.0);
+                return 0;
+            });
+            await Balance(c, room);
+            await Task.Delay(2000);
+            await Confirm(c, room);
         }
     }
 }

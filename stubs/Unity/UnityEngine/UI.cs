@@ -40,7 +40,10 @@ namespace UnityEngine.UI
 
     public class Text : Graphic
     {
-        public string text = "";
+        string value = "";
+
+        /// <summary>A null text reads back as "", as in Unity.</summary>
+        public string text { get { return value; } set { this.value = value ?? ""; } }
     }
 
     public class Image : Graphic
