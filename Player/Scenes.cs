@@ -1,6 +1,8 @@
 // The start program's stand-in for the game's five Unity scenes: which window class sits on which
-// named object, the other names by which fields reach the same object, array sizes, prefabs and what
-// starts inactive. The rest of each scene is filled in by the engine stand-in (SceneTable).
+// named object, the other names by which fields reach the same object, array sizes, prefabs, what
+// starts inactive, which label sits in which window, the handlers hooked to the inputs and where the
+// path's points stand. The rest of each scene is filled in by the engine stand-in (SceneTable).
+using System.Linq;
 using NORROREL;
 using UnityEngine;
 using UnityEngine.UI;
@@ -25,6 +27,13 @@ namespace Player
         static SceneTable Label(this SceneTable s, string parent, string name, uint id)
         {
             return s.Child(parent, name, typeof(CTextLocalization)).Set(name + ".idLocalization", id);
+        }
+
+        /// <summary>Hooks the window's handlers to the input that "Class.field" holds: on each change, and at the end of an edit.</summary>
+        static SceneTable Input(this SceneTable s, string field, string changed, string ended = null)
+        {
+            if (changed != null) s.Listen(field, "onValueChanged", changed);
+            return ended == null ? s : s.Listen(field, "onEndEdit", ended);
         }
 
         static SceneTable CountrySelect(this SceneTable s, string name)
@@ -52,15 +61,23 @@ namespace Player
 
         static SceneTable Authorization()
         {
-            return new SceneTable()
+            var s = new SceneTable()
                 .Add("windowAuthorization", typeof(WindowAuthorization))
                 .Label("windowAuthorization", "labelPhone", 2)
                 .Label("windowAuthorization", "labelPassword", 3)
                 .Label("windowAuthorization", "labelLogIn", 5)
                 .With("WindowAuthorization.inputNumberPhone", typeof(CInMaskPhoneNum))
+                .Input("WindowAuthorization.inputPasswordHide", "ChangeStartPassword")
+                .Input("WindowAuthorization.inputNumberPhone", "ChangeEditTextNumberPhone", "EndEditTextNumberPhone")
                 .Add("windowPasswordRecovery", typeof(WindowPasswordRecovery))
                 .Label("windowPasswordRecovery", "labelRestore", 7)
                 .With("WindowPasswordRecovery.inputNumberPhone", typeof(CInMaskPhoneNum))
+                .Input("WindowPasswordRecovery.inputNumberPhone", "OnChangeTextNumberPhone", "EndEditTextNumberPhone")
+                .Input("WindowPasswordRecovery.smsVerify", "ChangeEnterTextSmsCode", "EndEditTextSmsCode")
+                .Input("WindowPasswordRecovery.inputPassword", "ChangePasswordStart")
+                .Input("WindowPasswordRecovery.inputPassword", "ChangeEnterInputPassword")
+                .Input("WindowPasswordRecovery.inputRepeatPassword", "ChangePasswordRepeat")
+                .Input("WindowPasswordRecovery.inputRepeatPassword", "ChangeEnterInputRepeatPassword")
                 .Alias("WindowPasswordRecovery.winCountrySelect", "windowCountrySelect")
                 .Inactive("windowPasswordRecovery")
                 .CountrySelect("windowCountrySelect")
@@ -74,6 +91,13 @@ namespace Player
                 .Size("CInputPhoneNum.inputFields", 10)
                 .With("CInputPhoneNum.inputFields", typeof(CInputNum))
                 .Inactive("phoneDigits");
+            // The avatar's path across the screen: a phantom control point, three anchors, the start point.
+            float[,] points = { { -400, -300 }, { -300, -150 }, { 0, 200 }, { 300, -150 }, { 400, -300 } };
+            for (int i = 0; i < 5; i++)
+            {
+                s.Child("path", "point" + i).Alias("PathSplines.trans[" + i + "]", "point" + i).Place("point" + i, points[i, 0], points[i, 1]);
+            }
+            return s;
         }
 
         static SceneTable Registration()
@@ -84,16 +108,23 @@ namespace Player
                 .Label("WindowNickname", "labelRegistration", 8)
                 .Child("WindowNickname", "nicknameInput", typeof(InputField), typeof(Text))
                 .Alias("WindowNickname.nicknameText", "nicknameInput")
+                .Input("WindowNickname.nicknameText", "ChangeTextNickname", "EndEditTextNickname")
                 .Alias("WindowNickname.winCountrySelect", "winCountrySelect")
                 .Add("WindowSMS", typeof(WindowSMS))
                 .With("WindowSMS.inputNumberPhone", typeof(CInMaskPhoneNum))
+                .Input("WindowSMS.inputNumberPhone", "ChangeTextPhoneNumber", "EndEditTextPhoneNumber")
+                .Input("WindowSMS.smsVerify", "ChangeTextSmsCode", "EndEditTextSmsCode")
+                .Inactive("WindowSMS.textSmsTime")
                 .Alias("WindowSMS.windowEnterPassword", "WindowPassword")
                 .Alias("WindowSMS.windowNickname", "WindowNickname")
                 .Add("WindowPassword", typeof(WindowPassword))
                 .Alias("WindowPassword.windowSms", "WindowSMS")
                 .Alias("WindowPassword.windowAgreement", "WindowAgreement")
+                .Input("WindowPassword.inputPassword", "ChangePasswordStart")
+                .Input("WindowPassword.inputRepeatPassword", "ChangePasswordRepeat")
                 .Add("WindowAgreement", typeof(WindowAgreement))
                 .Child("WindowAgreement", "toggleIAgree", typeof(Toggle))
+                .Input("WindowAgreement.toggleIAgree", "OnToggleValueChanged")
                 .Alias("WindowAgreement.windowPassword", "WindowPassword")
                 .Alias("WindowAgreement.windowSuccessfullyRegistered", "WindowSuccessfullyRegistered")
                 .Add("WindowSuccessfullyRegistered", typeof(CWinSuccesReg))
@@ -117,10 +148,14 @@ namespace Player
             return new SceneTable()
                 .Add("MainMenuManager", typeof(MainMenuManager), typeof(ProfileManager))
                 .Alias("MainMenuManager.WindowPlayerProfile", "windowPlayerProfile")
+                .Child("windowMainMenu", "textBalanceInMenu")
+                .Child("windowPlayerProfile", "textBalanceInProfile")
+                .Child("windowAddMoney", "textBalanceInAddMoney")
                 .Guide("winHelp", GuideInMenu)
                 .Add("winHelpStart", typeof(CWinHelpStart))
                 .Add("windowMainMenu", typeof(WindowMainMenu))
                 .Label("windowMainMenu", "labelRooms", 41)
+                .Inactive("WindowMainMenu.windowExit")
                 .Add("windowPlayerProfile", typeof(WindowPlayerProfile))
                 .Alias("WindowPlayerProfile.mainMenuWindoiw", "windowMainMenu")
                 .Add("windowSendInviteFriend", typeof(WindowSendInviteFriend))
@@ -131,6 +166,8 @@ namespace Player
                 .Add("windowProfileEdit", typeof(WindowProfileEdit))
                 .Alias("WindowProfileEdit.manager", "MainMenuManager")
                 .Alias("WindowProfileEdit.windowCountry", "winCountrySelect")
+                .Input("WindowProfileEdit.inputAbout", "OnValueChangeAbout")
+                .Input("WindowProfileEdit.inputNickName", null, "OnEndEditNickName")
                 .CountrySelect("winCountrySelect")
                 .Add("windowNotifications", typeof(WindowNotifications))
                 .Add("windowAddMoney", typeof(WindowsAddMoneyInGame))
@@ -142,19 +179,30 @@ namespace Player
                 .Prefab("prefHelpLevel_1", typeof(CHelpLevel1))
                 .Prefab("prefHelpLevel_2", typeof(CHelpLevel2))
                 .Add("winHelpAskQuestion", typeof(CWinHelpAskQuestion))
+                .Input("CWinHelpAskQuestion.inputMess", "OnValueMessageChange")
+                .Inactive("CWinHelpAskQuestion.winOkSendHelp")
                 .Add("windowRooms", typeof(WindowRooms))
                 .Child("windowRooms", "windowSearch")
+                .Child("windowSearch", "inputSearch")
                 .Child("windowRooms", "btnSearchInterface")
                 .Prefab("itemRoomPrefab", typeof(CRoomItem))
                 .Add("windowCreateRoom", typeof(WindowCreateRoom))
                 .Add("windowCreateOpenRoom", typeof(WindowCreateOpenRoom))
                 .Child("windowCreateOpenRoom", "minimumBetOpen", typeof(InputField), typeof(Text))
                 .Alias("WindowCreateOpenRoom.minimumBet", "minimumBetOpen")
+                .Input("WindowCreateOpenRoom.minimumBet", "OnChangeBetMinimum")
+                .Input("WindowCreateOpenRoom.inputRoomName", null, "OnEndEditRoomName")
+                .Inactive("WindowCreateOpenRoom.masty_1", "WindowCreateOpenRoom.masty_2", "WindowCreateOpenRoom.masty_3", "WindowCreateOpenRoom.errorRoomName")
                 .Add("windowCreatePrivateRoom", typeof(WindowCreatePrivateRoom))
                 .Child("windowCreatePrivateRoom", "minimumBetPrivate", typeof(InputField), typeof(Text))
                 .Alias("WindowCreatePrivateRoom.minimumBet", "minimumBetPrivate")
+                .Input("WindowCreatePrivateRoom.minimumBet", "OnChangeBetMinimum")
+                .Input("WindowCreatePrivateRoom.inputRoomName", null, "OnEndEditRoomName")
+                .Input("WindowCreatePrivateRoom.inputPassword", "OnInputPasswordChange")
+                .Inactive("WindowCreatePrivateRoom.masty_1", "WindowCreatePrivateRoom.masty_2", "WindowCreatePrivateRoom.masty_3", "WindowCreatePrivateRoom.errorRoomName")
                 .Add("windowEnterPassword", typeof(WindowEnterPasswordToPrivateGameRoom))
                 .Alias("WindowEnterPasswordToPrivateGameRoom.winRooms", "windowRooms")
+                .Input("WindowEnterPasswordToPrivateGameRoom.inputPassword", "OnChangeText")
                 .Add("windowIO", typeof(CWinIO))
                 .Inactive("windowPlayerProfile", "windowSendInviteFriend", "windowSuccessFullySentInviteFriend", "windowFollowers",
                     "windowFollowing", "windowFriend", "windowProfileEdit", "winCountrySelect", "windowNotifications", "windowAddMoney",
@@ -178,13 +226,20 @@ namespace Player
                 .Size("seats5.playersIco", 4)
                 .Size("seats3.playersIco", 2)
                 .With("CPlayersView.playersIco", typeof(CPlayerIco))
+                .Under("CPlayerIco.textReplica", "Replica")
+                .Under("CPlayerIco.childTimeText", "TimeAct")
+                .Inactive("CPlayerIco.Replica", "CPlayerIco.TimeAct")
                 .Inactive("seats9", "seats5", "seats3")
                 .Add("windowHowMuchMoneyYouCanUseInThisGame", typeof(WindowHowMuchMoneyYouCanUseInThisGame))
                 .With("WindowHowMuchMoneyYouCanUseInThisGame.sliderMoneyYouCanUse", typeof(СMainSlider))
+                .Input("WindowHowMuchMoneyYouCanUseInThisGame.sliderMoneyYouCanUse", "ChangeSlider")
                 .Alias("СMainSlider.gameObjectListener", "windowHowMuchMoneyYouCanUseInThisGame")
                 .Child("windowHowMuchMoneyYouCanUseInThisGame", "howMuchError")
                 .Alias("WindowHowMuchMoneyYouCanUseInThisGame.winErrorAddMoney", "howMuchError")
                 .Add("icoPlayer", typeof(CMainPlayerIco))
+                .Under("CMainPlayerIco.textReplica", "Replica")
+                .Under("CMainPlayerIco.childTimeText", "TimeAct_1")
+                .Inactive("CMainPlayerIco.Replica", "CCardsObject.cardImage")
                 .Add("card1", typeof(CCardsObject))
                 .Add("card2", typeof(CCardsObject))
                 .Add("card3", typeof(CCardsObject))
@@ -203,8 +258,8 @@ namespace Player
                 .Add("win_NFS_Purchase", typeof(CWinNFSPurcase))
                 .Add("winIO", typeof(CWinIO))
                 .Guide("winHelp", GuideInGame)
-                .With("GameRoomManager.sliderBetSwitch", typeof(CBetSlider))
-                .With("GameRoomManager.sliderBlindBetSwitch", typeof(CBetSlider))
+                .Input("GameRoomManager.sliderBetSwitch", "OnChangeBetSwitch")
+                .Input("GameRoomManager.sliderBlindBetSwitch", "OnChangeBlindBetSwitch")
                 .Inactive("howMuchError", "winSwipeCard", "winAddMoneyForBet", "winAddMoneyForConfirm", "win_NFS_Purchase");
             // Windows and groups that the game shows only when their moment comes.
             foreach (string w in new[] { "windowAddMoney", "winAskQuestionAddMoney", "winAskConfirmAddMoney", "winNoMoney", "winNoMoneyForConfirm",
@@ -212,6 +267,23 @@ namespace Player
                 "WinBetRaise", "BetBtnGroup", "BlindBetBtn", "btnBlindGroup", "btnTwoBlind", "WinBetBlind" })
             {
                 s.Child("GameRoomManager", w).Inactive(w);
+            }
+            // The labels, buttons and sliders inside them.
+            s.Child("WinBetRaise", "sliderBetSwitch", typeof(Slider), typeof(CBetSlider))
+                .Child("WinBetBlind", "sliderBlindBetSwitch", typeof(Slider), typeof(CBetSlider))
+                .Child("win_NFS_Purchase", "win_NFS_BtnPass", typeof(Button))
+                .Child("win_NFS_Purchase", "win_NFS_BtnCancel", typeof(Button))
+                .Child("BetBtnGroup", "btnRaise", typeof(Button));
+            foreach (string[] w in new[]
+            {
+                new[] { "WinBetRaise", "textMinBet", "textMaxBet", "textBetSwitch" },
+                new[] { "WinBetBlind", "textMinBlindBet", "textMaxBlindBet", "textBlindBetSwitch", "textBlindCaption" },
+                new[] { "btnTwoBlind", "textBtnTwoBlind" }, new[] { "win_NFS_Warning", "win_NFS_TextWarning" },
+                new[] { "winAskQuestionAddMoney", "textQuestionAddMoney" }, new[] { "winAskConfirmAddMoney", "textConfirmQuestionAddMoney" },
+                new[] { "winNoMoney", "textNoMoney" }, new[] { "winNoMoneyForConfirm", "textNoMoneyForConfirm" },
+            })
+            {
+                foreach (string label in w.Skip(1)) s.Child(w[0], label, typeof(Text));
             }
             return s.Child("GameRoomManager", "btnPass", typeof(Button)).Inactive("btnPass");
         }

@@ -40,7 +40,7 @@ namespace Tests
             PickCountry("WindowSMS", "uzb");
             Assert.Equal("+998", Find<WindowSMS>().textCodeCountry.text);
             string digits = (7100000000 + State.NextId()).ToString();
-            Do("set WindowSMS.inputNumberPhone " + digits, "call WindowSMS.EndEditTextPhoneNumber", "call WindowSMS.OnClickSendMeCodeBttn_1");
+            Do("wait 0.1", "set WindowSMS.inputNumberPhone " + digits, "call WindowSMS.OnClickSendMeCodeBttn_1");
             Until(() => Find<WindowSMS>().sendMeCodeImage.activeSelf);
             Assert.True(State.Locked(() => State.Codes.ContainsKey("+998" + digits)));
         }
@@ -130,7 +130,7 @@ namespace Tests
 
         string RequestCode(string digits)
         {
-            Do("set WindowSMS.inputNumberPhone " + digits, "call WindowSMS.EndEditTextPhoneNumber", "call WindowSMS.OnClickSendMeCodeBttn_1");
+            Do("wait 0.1", "set WindowSMS.inputNumberPhone " + digits, "call WindowSMS.OnClickSendMeCodeBttn_1");
             Until(() => Find<WindowSMS>().sendMeCodeImage.activeSelf);
             return State.Locked(() => State.Codes["+7" + digits]);
         }
@@ -147,7 +147,9 @@ namespace Tests
             Do("set WindowSMS.smsVerify " + code, "call WindowSMS.OnClickVerify");
             Assert.NotNull(Find<WindowPassword>());
             Do("set WindowPassword.inputPassword secret9", "set WindowPassword.inputRepeatPassword secret9", "call WindowPassword.OnClickDone");
-            Do("set WindowAgreement.toggleIAgree true", "call WindowAgreement.OnToggleValueChanged");
+            Do("set WindowAgreement.toggleIAgree true", "set WindowAgreement.toggleIAgree false");
+            Assert.False(Find<WindowAgreement>().btnYesAgreement.interactable);
+            Do("set WindowAgreement.toggleIAgree true");
             Assert.True(Find<WindowAgreement>().btnYesAgreement.interactable);
             Do("call WindowAgreement.OnClickFinishRegistration");
             Until(() => Find<CWinSuccesReg>() != null);
@@ -189,14 +191,14 @@ namespace Tests
             nick.gameObject.SetActive(false);
             Find<RegistrationManager>().WindowSMS.SetActive(true);
             var sms = Find<WindowSMS>();
-            Do("set WindowSMS.inputNumberPhone 701123", "call WindowSMS.OnClickSendMeCodeBttn_1");
+            Do("wait 0.1", "set WindowSMS.inputNumberPhone 701123", "call WindowSMS.OnClickSendMeCodeBttn_1");
             Assert.Equal(Text(267), sms.numberPhoneTextError.text);
-            Do("set WindowSMS.inputNumberPhone " + taken.Phone.Substring(2), "call WindowSMS.EndEditTextPhoneNumber", "call WindowSMS.OnClickSendMeCodeBttn_1");
+            Do("set WindowSMS.inputNumberPhone " + taken.Phone.Substring(2), "call WindowSMS.OnClickSendMeCodeBttn_1");
             Until(() => sms.numberPhoneTextError.gameObject.activeSelf);
             Assert.Equal(Text(276), sms.numberPhoneTextError.text);
             Offline(() =>
             {
-                Do("set WindowSMS.inputNumberPhone 7300000000", "call WindowSMS.EndEditTextPhoneNumber", "call WindowSMS.OnClickSendMeCodeBttn_1");
+                Do("set WindowSMS.inputNumberPhone 7300000000", "call WindowSMS.OnClickSendMeCodeBttn_1");
                 Until(() => sms.numberPhoneTextError.gameObject.activeSelf);
             }, ServerFixture.JunkServer.Value);
             Assert.True(Reported("phone_sms_confirm. Error response deserialize"));

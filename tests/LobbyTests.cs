@@ -46,7 +46,7 @@ namespace Tests
             OpenLobby();
             string name = "open" + State.NextId();
             Do("call WindowRooms.OnClickCreateRoom", "call WindowCreateRoom.OnClickCreateOpenRoom",
-                "set WindowCreateOpenRoom.inputRoomName " + name, "set WindowCreateOpenRoom.minimumBet 500", "call WindowCreateOpenRoom.OnChangeBetMinimum",
+                "set WindowCreateOpenRoom.inputRoomName " + name, "set WindowCreateOpenRoom.minimumBet 500",
                 "set WindowCreateOpenRoom.inputPlayers 1", "call WindowCreateOpenRoom.OnSelectPlayers", "call WindowCreateOpenRoom.OnClickBttnMasty 2",
                 "call WindowCreateOpenRoom.OnClickCreateGame");
             Until(() => Scene == "Game");

@@ -34,7 +34,9 @@ namespace Tests
             }
             Do("call WindowMainMenu.OnClickNotifications");
             Until(() => Find<WindowNotifications>() != null);
-            Do("call WindowNotifications.OnClickMainMenu", "call WindowMainMenu.OnClickExit");
+            Do("call WindowNotifications.OnClickMainMenu");
+            Assert.False(Find<WindowMainMenu>().windowExit.activeSelf);
+            Do("call WindowMainMenu.OnClickExit");
             Assert.True(Find<WindowMainMenu>().windowExit.activeSelf);
             Do("call WindowMainMenu.OnWinExitRoomYes");
             Assert.Equal("Authorization", Scene);
@@ -107,10 +109,10 @@ namespace Tests
             OpenProfileEdit(u);
             var w = Find<WindowProfileEdit>();
             Assert.Equal("0/140", w.TextLenAbout.text);
-            Do("set WindowProfileEdit.inputAbout hello", "call WindowProfileEdit.OnValueChangeAbout");
+            Do("set WindowProfileEdit.inputAbout hello");
             Assert.Equal("5/140", w.TextLenAbout.text);
             string nick = "renamed" + u.Id;
-            Do("set WindowProfileEdit.inputNickName " + nick, "call WindowProfileEdit.OnEndEditNickName");
+            Do("set WindowProfileEdit.inputNickName " + nick);
             Do("call WindowProfileEdit.OnClickSelectCountry");
             Until(() => Runtime.FindAll<CCountryItem>().Count == 5);
             Runtime.FindAll<CCountryItem>()[1].OnClickCountry();
@@ -133,7 +135,7 @@ namespace Tests
             var other = NewUser();
             var u = NewUser();
             OpenProfileEdit(u);
-            Do("set WindowProfileEdit.inputNickName " + other.Nickname, "call WindowProfileEdit.OnEndEditNickName");
+            Do("set WindowProfileEdit.inputNickName " + other.Nickname);
             var w = Find<WindowProfileEdit>();
             Until(() => w.errorUserName.activeSelf);
             Do("call WindowProfileEdit.OnClickDone", "wait 1");
@@ -181,10 +183,11 @@ namespace Tests
             SignIn(NewUser());
             Do("call WindowMainMenu.OnClickWindowHelp", "call CWinHelp.OnClickAskQuestion");
             var ask = Find<CWinHelpAskQuestion>();
-            Do("set CWinHelpAskQuestion.inputMess 0123456789", "call CWinHelpAskQuestion.OnValueMessageChange");
+            Do("set CWinHelpAskQuestion.inputMess 0123456789");
             Assert.False(ask.btnSend.interactable);
-            Do("set CWinHelpAskQuestion.inputMess How do I cut the deck?", "call CWinHelpAskQuestion.OnValueMessageChange");
+            Do("set CWinHelpAskQuestion.inputMess How do I cut the deck?");
             Assert.True(ask.btnSend.interactable);
+            Assert.False(ask.winOkSendHelp.activeSelf);
             Do("call CWinHelpAskQuestion.OnClickSend");
             Assert.EndsWith("How do I cut the deck?", UserReportingScript.Reports.Last());
             Assert.True(ask.winOkSendHelp.activeSelf);

@@ -116,15 +116,13 @@ namespace Tests
         public void PathSplinesMovesTheAvatarAlongItsPoints()
         {
             OpenAuthorization();
-            GameObject path = GameObject.Find("path");
-            var spline = path.GetComponent<PathSplines>();
-            for (int i = 0; i < 5; i++) spline.trans[i].position = new Vector3(i * 100, 0, 0);
-            path.SetActive(false);
-            path.SetActive(true);
-            spline.SendMessage("Start");
-            Frames(3.25f);
-            float x = GameObject.Find("Avatar1").transform.position.x;
-            Assert.InRange(x, 100, 300);
+            Transform[] points = Find<PathSplines>().trans;
+            Transform avatar = GameObject.Find("Avatar1").transform;
+            Vector3 before = avatar.position;
+            Frames(0.5f);
+            Assert.NotEqual(before, avatar.position);
+            Assert.InRange(avatar.position.x, points[1].position.x, points[3].position.x);
+            Assert.InRange(avatar.position.y, points[1].position.y, points[2].position.y);
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Tests
             Assert.Equal("100", g.textBank.text);
             Assert.Equal("30", me.childTimeText.text);
 
-            Do("call GameRoomManager.OnPressBetRaise", "set GameRoomManager.sliderBetSwitch 351", "call GameRoomManager.OnChangeBetSwitch");
+            Do("call GameRoomManager.OnPressBetRaise", "set GameRoomManager.sliderBetSwitch 351");
             Assert.Equal(("200", "1000", "400"), (g.textMinBet.text, g.textMaxBet.text, g.textBetSwitch.text));
             Frames(3);
             Do("call GameRoomManager.OnPressSetBet");
@@ -120,7 +120,7 @@ namespace Tests
             g.btnBlindGroup.SetActive(true);
             Do("call GameRoomManager.OnNotBlindBet");
             Until(() => !g.btnBlindGroup.activeSelf);
-            Do("call GameRoomManager.OnPressSetBlindBet", "set GameRoomManager.sliderBlindBetSwitch 250", "call GameRoomManager.OnChangeBlindBetSwitch");
+            Do("call GameRoomManager.OnPressSetBlindBet", "set GameRoomManager.sliderBlindBetSwitch 250");
             Assert.Equal(("100", "300"), (g.textMinBlindBet.text, g.textBlindBetSwitch.text));
             Do("call GameRoomManager.OnPressSendBlindBet");
             Until(() => Find<CMainPlayerIco>().textBet.text == "300");
@@ -136,7 +136,7 @@ namespace Tests
             Push(room, "game_balance", new JsonObject { ["result"] = new JsonObject { ["balance"] = 450, ["timestamp"] = State.Now() + 1000 } });
             ConfirmAndCut(g);
             Until(() => g.BetBtnGroup.activeSelf);
-            Do("call GameRoomManager.OnPressBetRaise", "set GameRoomManager.sliderBetSwitch 1000", "call GameRoomManager.OnChangeBetSwitch");
+            Do("call GameRoomManager.OnPressBetRaise", "set GameRoomManager.sliderBetSwitch 1000");
             Assert.Equal(("500", "500"), (g.textMaxBet.text, g.textBetSwitch.text));
         }
 
@@ -208,8 +208,8 @@ namespace Tests
             var bot = Find<CPlayerIco>();
             Until(() => bot.Replica.activeSelf);
             Frames(5.1f);
-            Assert.False(me.Replica.activeSelf);
-            Assert.False(bot.Replica.activeSelf);
+            Assert.False(me.textReplica.gameObject.activeInHierarchy);
+            Assert.False(bot.textReplica.gameObject.activeInHierarchy);
         }
 
         [Fact]
@@ -239,7 +239,7 @@ namespace Tests
             EnterRoom(NewUser(500), room);
             Until(() => Scene == "Game" && Find<GameRoomManager>().socketCannel?.gameConfirm != null);
             var w = Find<WindowHowMuchMoneyYouCanUseInThisGame>();
-            Do("set WindowHowMuchMoneyYouCanUseInThisGame.sliderMoneyYouCanUse 1175", "call WindowHowMuchMoneyYouCanUseInThisGame.ChangeSlider");
+            Do("set WindowHowMuchMoneyYouCanUseInThisGame.sliderMoneyYouCanUse 1175");
             Assert.Equal("1100", w.sliderText.text);
             Do("set WindowHowMuchMoneyYouCanUseInThisGame.sliderMoneyYouCanUse 5000", "call СMainSlider.OnPointerUp");
             Assert.Equal(10000, w.sliderMoneyYouCanUse.maxValue);

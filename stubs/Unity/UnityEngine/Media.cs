@@ -74,7 +74,7 @@ namespace UnityEngine
     /// <summary>Keeps its parameters and the last state played; it runs no clips.</summary>
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        internal readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public readonly List<string> triggers = new List<string>();
         public float speed { get; set; } = 1;
         public string state { get; private set; }

@@ -83,18 +83,19 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>The active scene, then each active object with a Text, InputField, Button, Toggle, Slider or Dropdown.</summary>
+        /// <summary>The active scene, then each active object: with the value of its Text, InputField, Button, Toggle,
+        /// Slider, Dropdown or Animator, else by its path alone; and with its position where it is away from the origin.</summary>
         public static string Show()
         {
             var sb = new StringBuilder();
             sb.AppendLine("scene " + Runtime.activeSceneName);
             foreach (GameObject go in Runtime.AllActiveObjects())
             {
-                foreach (Component c in go.components)
-                {
-                    string v = Describe(c);
-                    if (v != null) sb.AppendLine("  " + PathOf(go) + " " + v);
-                }
+                var lines = go.components.Select(Describe).Where(v => v != null).ToList();
+                Vector3 p = go.transform.position;
+                if (p.x != 0 || p.y != 0 || p.z != 0) lines.Add(string.Format(CultureInfo.InvariantCulture, "at ({0:0.#}, {1:0.#}, {2:0.#})", p.x, p.y, p.z));
+                if (lines.Count == 0) lines.Add("");
+                foreach (string v in lines) sb.AppendLine(("  " + PathOf(go) + " " + v).TrimEnd());
             }
             return sb.ToString();
         }
@@ -110,6 +111,7 @@ namespace UnityEngine
                 case Toggle t: return "Toggle " + (t.isOn ? "on" : "off") + off;
                 case Slider s2: return "Slider " + s2.value + " (" + s2.minValue + ".." + s2.maxValue + ")" + off;
                 case Dropdown d: return "Dropdown " + d.value + off;
+                case Animator a: return "Animator " + string.Join(", ", a.bools.Select(b => b.Key + "=" + b.Value).Concat(a.triggers.Skip(a.triggers.Count - 1).Select(t => "last trigger " + t)));
                 default: return null;
             }
         }

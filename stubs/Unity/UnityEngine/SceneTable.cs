@@ -22,6 +22,9 @@ namespace UnityEngine
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
         readonly Dictionary<string, Type[]> with = new Dictionary<string, Type[]>();
         readonly HashSet<string> inactive = new HashSet<string>();
+        readonly Dictionary<string, string> under = new Dictionary<string, string>();
+        readonly List<(string field, string evt, string method)> listeners = new List<(string, string, string)>();
+        readonly Dictionary<string, Vector3> positions = new Dictionary<string, Vector3>();
         readonly Dictionary<string, GameObject> objects = new Dictionary<string, GameObject>();
 
         public SceneTable Add(string name, params Type[] components) { return Child(null, name, components); }
@@ -45,7 +48,14 @@ namespace UnityEngine
         public SceneTable Set(string field, object value) { values[field] = value; return this; }
         /// <summary>Components that the object made for this field carries.</summary>
         public SceneTable With(string field, params Type[] components) { with[field] = components; return this; }
+        /// <summary>Objects (by name, or the one made for "Class.field") that start inactive.</summary>
         public SceneTable Inactive(params string[] names) { inactive.UnionWith(names); return this; }
+        /// <summary>The object made for field sits under the object of the same component's parentField.</summary>
+        public SceneTable Under(string field, string parentField) { under[field] = parentField; return this; }
+        /// <summary>The input that "Class.field" holds (or, while the field is unset, the scene object of that name) calls
+        /// the component's method on its event, as the scene hooks them.</summary>
+        public SceneTable Listen(string field, string evt, string method) { listeners.Add((field, evt, method)); return this; }
+        public SceneTable Place(string name, float x, float y) { positions[name] = new Vector3(x, y, 0); return this; }
 
         internal List<GameObject> Build()
         {
@@ -65,6 +75,7 @@ namespace UnityEngine
                     objects[d.name] = go;
                 }
                 foreach (Def d in defs.Where(x => x.parent != null)) objects[d.name].transform.SetParent(objects[d.parent].transform);
+                foreach (var p in positions) objects[p.Key].transform.localPosition = p.Value;
                 foreach (Def d in defs)
                 {
                     foreach (Type t in d.types)
@@ -72,6 +83,7 @@ namespace UnityEngine
                         if (objects[d.name].FindComponent(t) == null) objects[d.name].AddComponent(t);
                     }
                 }
+                Hook();
             }
             finally
             {
@@ -109,15 +121,46 @@ namespace UnityEngine
 
         static bool IsSceneType(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
 
-        string Key<T>(Dictionary<string, T> dict, Component c, string field)
+        string Key(ICollection<string> keys, Component c, string field)
         {
             string byObject = c.gameObject.name + "." + field;
-            if (dict.ContainsKey(byObject)) return byObject;
+            if (keys.Contains(byObject)) return byObject;
             for (Type t = c.GetType(); t != null; t = t.BaseType)
             {
-                if (dict.ContainsKey(t.Name + "." + field)) return t.Name + "." + field;
+                if (keys.Contains(t.Name + "." + field)) return t.Name + "." + field;
             }
             return null;
+        }
+
+        static GameObject Held(Component c, string field)
+        {
+            object v = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(c);
+            return v is Component held ? held.gameObject : v as GameObject;
+        }
+
+        /// <summary>Adds each listener to the event of the input that its field holds, on every component built.</summary>
+        void Hook()
+        {
+            var built = new List<Component>();
+            var open = new Stack<GameObject>(objects.Values);
+            while (open.Count > 0)
+            {
+                GameObject go = open.Pop();
+                built.AddRange(go.components);
+                foreach (Transform t in go.transform.children) open.Push(t.gameObject);
+            }
+            foreach (Component c in built.Distinct())
+            {
+                foreach (var (field, evt, method) in listeners)
+                {
+                    string[] cf = field.Split('.');
+                    if (c.GetType().Name != cf[0]) continue;
+                    MethodInfo m = c.GetType().GetMethod(method);
+                    GameObject input = Held(c, cf[1]) ?? objects[cf[1]];
+                    Events.UnityEventBase e = input.components.Select(x => x.GetType().GetField(evt)?.GetValue(x)).OfType<Events.UnityEventBase>().First();
+                    e.AddCall(() => Runtime.Guard(() => m.Invoke(c, null)));
+                }
+            }
         }
 
         /// <summary>Sets what the scene would have set on a component as it is added.</summary>
@@ -126,7 +169,7 @@ namespace UnityEngine
             SceneTable table = Current;
             foreach (FieldInfo f in SceneFields(c.GetType()))
             {
-                string vk = table?.Key(table.values, c, f.Name);
+                string vk = table?.Key(table.values.Keys, c, f.Name);
                 if (vk != null)
                 {
                     object v = table.values[vk];
@@ -140,7 +183,7 @@ namespace UnityEngine
                 }
                 else if (f.FieldType.IsArray && IsSceneType(f.FieldType.GetElementType()))
                 {
-                    string sk = table?.Key(table.sizes, c, f.Name);
+                    string sk = table?.Key(table.sizes.Keys, c, f.Name);
                     int n = sk == null ? 0 : table.sizes[sk];
                     Array a = Array.CreateInstance(f.FieldType.GetElementType(), n);
                     for (int i = 0; i < n; i++)
@@ -157,15 +200,17 @@ namespace UnityEngine
             GameObject target = null;
             if (table != null)
             {
-                string ak = table.Key(table.aliases, c, field);
+                string ak = table.Key(table.aliases.Keys, c, field);
                 if (ak != null) table.objects.TryGetValue(table.aliases[ak], out target);
                 else if (!field.Contains("[")) table.objects.TryGetValue(field, out target);
             }
             if (target == null || target.destroyed)
             {
                 target = new GameObject(childName);
-                target.transform.SetParent(c.transform);
-                string wk = table?.Key(table.with, c, field.Split('[')[0]);
+                if (table?.Key(table.inactive, c, field) != null) target.activeSelfValue = false;
+                string uk = table?.Key(table.under.Keys, c, field);
+                target.transform.SetParent((uk == null ? null : Held(c, table.under[uk]))?.transform ?? c.transform);
+                string wk = table?.Key(table.with.Keys, c, field.Split('[')[0]);
                 if (wk != null) foreach (Type t in table.with[wk]) target.AddComponent(t);
             }
             if (type == typeof(GameObject)) return target;

@@ -6,12 +6,17 @@ using UnityEngine.Events;
 
 namespace UnityEngine.Events
 {
-    public abstract class UnityEventBase { }
+    public abstract class UnityEventBase
+    {
+        /// <summary>A listener that takes no argument, as the scene's hooks are.</summary>
+        internal abstract void AddCall(Action call);
+    }
 
     public class UnityEvent : UnityEventBase
     {
         readonly List<Action> listeners = new List<Action>();
         public void AddListener(Action call) { listeners.Add(call); }
+        internal override void AddCall(Action call) { listeners.Add(call); }
         public void Invoke() { foreach (Action a in listeners.ToArray()) a(); }
     }
 
@@ -19,6 +24,7 @@ namespace UnityEngine.Events
     {
         readonly List<Action<T0>> listeners = new List<Action<T0>>();
         public void AddListener(Action<T0> call) { listeners.Add(call); }
+        internal override void AddCall(Action call) { listeners.Add(_ => call()); }
         public void Invoke(T0 arg) { foreach (Action<T0> a in listeners.ToArray()) a(arg); }
     }
 }
