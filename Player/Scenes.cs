@@ -36,6 +36,18 @@ namespace Player
             return ended == null ? s : s.Listen(field, "onEndEdit", ended);
         }
 
+        /// <summary>The open- and private-room windows, whose fields share their names.</summary>
+        static SceneTable CreateRoomWindow(this SceneTable s, string name, System.Type window, string minimumBet)
+        {
+            string w = window.Name;
+            return s.Add(name, window)
+                .Child(name, minimumBet, typeof(InputField), typeof(Text))
+                .Alias(w + ".minimumBet", minimumBet)
+                .Input(w + ".minimumBet", "OnChangeBetMinimum")
+                .Input(w + ".inputRoomName", null, "OnEndEditRoomName")
+                .Inactive(w + ".masty_1", w + ".masty_2", w + ".masty_3", w + ".errorRoomName");
+        }
+
         static SceneTable CountrySelect(this SceneTable s, string name)
         {
             return s.Add(name, typeof(CWinCountrySelect)).Prefab("prefCountryItem", typeof(CCountryItem));
@@ -187,19 +199,9 @@ namespace Player
                 .Child("windowRooms", "btnSearchInterface")
                 .Prefab("itemRoomPrefab", typeof(CRoomItem))
                 .Add("windowCreateRoom", typeof(WindowCreateRoom))
-                .Add("windowCreateOpenRoom", typeof(WindowCreateOpenRoom))
-                .Child("windowCreateOpenRoom", "minimumBetOpen", typeof(InputField), typeof(Text))
-                .Alias("WindowCreateOpenRoom.minimumBet", "minimumBetOpen")
-                .Input("WindowCreateOpenRoom.minimumBet", "OnChangeBetMinimum")
-                .Input("WindowCreateOpenRoom.inputRoomName", null, "OnEndEditRoomName")
-                .Inactive("WindowCreateOpenRoom.masty_1", "WindowCreateOpenRoom.masty_2", "WindowCreateOpenRoom.masty_3", "WindowCreateOpenRoom.errorRoomName")
-                .Add("windowCreatePrivateRoom", typeof(WindowCreatePrivateRoom))
-                .Child("windowCreatePrivateRoom", "minimumBetPrivate", typeof(InputField), typeof(Text))
-                .Alias("WindowCreatePrivateRoom.minimumBet", "minimumBetPrivate")
-                .Input("WindowCreatePrivateRoom.minimumBet", "OnChangeBetMinimum")
-                .Input("WindowCreatePrivateRoom.inputRoomName", null, "OnEndEditRoomName")
+                .CreateRoomWindow("windowCreateOpenRoom", typeof(WindowCreateOpenRoom), "minimumBetOpen")
+                .CreateRoomWindow("windowCreatePrivateRoom", typeof(WindowCreatePrivateRoom), "minimumBetPrivate")
                 .Input("WindowCreatePrivateRoom.inputPassword", "OnInputPasswordChange")
-                .Inactive("WindowCreatePrivateRoom.masty_1", "WindowCreatePrivateRoom.masty_2", "WindowCreatePrivateRoom.masty_3", "WindowCreatePrivateRoom.errorRoomName")
                 .Add("windowEnterPassword", typeof(WindowEnterPasswordToPrivateGameRoom))
                 .Alias("WindowEnterPasswordToPrivateGameRoom.winRooms", "windowRooms")
                 .Input("WindowEnterPasswordToPrivateGameRoom.inputPassword", "OnChangeText")

@@ -63,10 +63,11 @@ public class WindowSMS : Window
 
 	private void SelectedCountry(int index)
 	{
+		NORROREL.CountryPhoneData country = phoneCodes.GetCountry(index);
 		indexCountry = index;
 		RegistrationManager.Instance.countryIndex = index;
-		RegistrationManager.Instance.countryId = phoneCodes.GetCountry(index).Id;
-		textCodeCountry.text = "+" + phoneCodes.GetCountry(index).Code;
+		RegistrationManager.Instance.countryId = country.Id;
+		textCodeCountry.text = "+" + country.Code;
 	}
 
 	void OnEnable()
