@@ -57,9 +57,14 @@ public class CInputPhone : MonoBehaviour
 
         normalText = keyboard.text;
 
-        // The visible text is always emptied here, and only the placeholder reflects whether
-        // anything was typed.
-        inputText.text = "";
+        // The digits fill the mask's 'x' slots in order, and every other mask character is shown as
+        // a space, e.g. "70112345" gives "701 123 45".
+        string shown = "";
+        for (int i = 0, d = 0; i < formatMask.Length && d < normalText.Length; i++)
+        {
+            shown += formatMask[i] == 'x' ? normalText[d++] : ' ';
+        }
+        inputText.text = shown;
 
         if (normalText != "")
         {

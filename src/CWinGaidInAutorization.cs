@@ -132,14 +132,17 @@ public class CWinGaidInAutorization : MonoBehaviour
             vec = 1;
         }
 
+        // At the first or last page the scrollbar snaps back to the page shown.
         if(vec < 0 && curIndex == 0)
         {
+            SelectViewHelp(curIndex);
             moveHelp = null;
             yield break;
         }
 
         if(vec > 0 && curIndex == crk.Length-1)
         {
+            SelectViewHelp(curIndex);
             moveHelp = null;
             yield break;
         }

@@ -27,6 +27,8 @@ public class PreloaderManager : MonoBehaviour
 
     private LTDescr loadAnim;
 
+    private bool isLoadingNextScene;
+
 
     void Awake()
     {
@@ -108,6 +110,12 @@ public class PreloaderManager : MonoBehaviour
 
     void LoadNextScene_Authorization()
     {
+        // The skip, the end of the video and its error may all come; only the first loads.
+        if (isLoadingNextScene)
+        {
+            return;
+        }
+        isLoadingNextScene = true;
         loadAnim.reset();
         videoPlayer.isLooping = false;
         win.SetActive(false);      

@@ -63,6 +63,8 @@ public class WindowAgreement : Window
     /// </summary>
     public void OnClickBack()
     {
+        // Leaving stops a sign-up request in flight, so no handler will clear the flag.
+        IsAuthorization = false;
         gameObject.SetActive(false);
         windowPassword.SetActive(true);
     }

@@ -188,7 +188,11 @@ public class WindowNickname : Window
 
     private void TestRequestError(JsonRpcResponse response)
     {
-
+        // A failed check is shown like a taken nickname, so the user can try again.
+        Handheld.Vibrate();
+        ErrorText_Nick.gameObject.SetActive(true);
+        ErrorText_Nick.text = Clocalization.GetLocalizationText(250);
+        currentRequest = null;
     }
 
     #endregion

@@ -160,6 +160,13 @@ public class WindowPasswordRecovery : Window
 	{
 		IsUpdatePassword = false;
 		currentUpdatePasswordRequest = null;
+		// The server checks the sms code, so its refusal is shown as a wrong code and the button
+		// comes back for another try.
+		updatePasswordBttn_1.gameObject.SetActive(true);
+		updatePasswordBttn_2.gameObject.SetActive(false);
+		Handheld.Vibrate();
+		errorCodeText.gameObject.SetActive(true);
+		errorCodeText.text = Clocalization.GetLocalizationText(269);
 		Debug.Log("Error");
 	}
 
@@ -176,8 +183,6 @@ public class WindowPasswordRecovery : Window
 	public Text errorNumberPhoneText;
 
 	public GameObject windowAuthorization;
-
-	string codeSms;
 
 	void OnEnable()
 	{
@@ -271,7 +276,6 @@ public class WindowPasswordRecovery : Window
 	{
 		IsSendCode = false;
 		Debug.Log(">>>>>>> In SMS code received");
-		codeSms = Convert.ToString(response.Result["code"]);
 		StartCoroutine(TimeOutSMSCode((Convert.ToDouble(response.Result["expirationTimestamp"]) - Convert.ToDouble(response.Result["timestamp"])) / 1000));
 	}
 	IEnumerator TimeOutSMSCode(double delta)
@@ -358,13 +362,6 @@ public class WindowPasswordRecovery : Window
 			Handheld.Vibrate();
 			errorCodeText.gameObject.SetActive(true);
 			errorCodeText.text = Clocalization.GetLocalizationText(268);
-			return false;
-		}
-		else if (smsVerify.text != codeSms)
-		{
-			Handheld.Vibrate();
-			errorCodeText.gameObject.SetActive(true);
-			errorCodeText.text = Clocalization.GetLocalizationText(269);
 			return false;
 		}
 		return true;

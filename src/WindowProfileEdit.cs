@@ -197,6 +197,9 @@ public class WindowProfileEdit : MonoBehaviour
         // По умолчанию псевдоним уже проверен и корректен
         isNickNameCorrect = true;
 
+        // An avatar uploaded but not saved is dropped with the other unsaved edits.
+        newAvatarId = null;
+
         errorUserName.SetActive(false);
 
         PrintAboutLenght();
@@ -332,11 +335,16 @@ public class WindowProfileEdit : MonoBehaviour
     /// </summary>
     public void OnEndEditNickName()
     {
-        // An unchanged nickname needs no uniqueness check and keeps the isNickNameCorrect value
-        // set in OnEnable.
+        // The user's own nickname needs no uniqueness check, so going back to it clears an
+        // earlier failed check.
         if(inputNickName.text != PlayerPrefs.GetString("nickname"))
         {
             SendRequestNickname();
+        }
+        else
+        {
+            isNickNameCorrect = true;
+            errorUserName.SetActive(false);
         }
     }
 
@@ -352,17 +360,13 @@ public class WindowProfileEdit : MonoBehaviour
         newAvatarId = r.Result.id;
         f_IsIO = false;
 
-        // Запоминаем адрес аватара
+        // Only shown here: the stored avatar address changes when the profile is saved.
         if(r.Result.url != null)
         {
-            PlayerPrefs.SetString("avatarurl", r.Result.url);
-
             FindObjectOfType<GameManager>().GetSprite(r.Result.url, SetUserTexture);
         }
         else
         {
-            // Clearing the URL makes the next OnEnable show the default sprite.
-            PlayerPrefs.SetString("avatarurl", "");
             avatarIco.sprite = icoDefault;
         }
     }

@@ -79,6 +79,9 @@ public class WindowSMS : Window
 
 		sendMeCodeBttn_1.gameObject.SetActive(true);
 		sendMeCodeImage.gameObject.SetActive(false);
+		// A countdown stopped by leaving the window is not resumed: a new code must be sent.
+		textSmsTime.gameObject.SetActive(false);
+		verifyBttn.interactable = false;
 
 		numberPhoneTextError.gameObject.SetActive(false);
 	}

@@ -151,7 +151,13 @@ namespace Tests
             Assert.False(Find<WindowAgreement>().btnYesAgreement.interactable);
             Do("set WindowAgreement.toggleIAgree true");
             Assert.True(Find<WindowAgreement>().btnYesAgreement.interactable);
-            Do("call WindowAgreement.OnClickFinishRegistration");
+            var agreement = Find<WindowAgreement>();
+            Offline(() =>
+            {
+                agreement.OnClickFinishRegistration();
+                agreement.OnClickBack();
+            });
+            Do("call WindowPassword.OnClickDone", "call WindowAgreement.OnClickFinishRegistration");
             Until(() => Find<CWinSuccesReg>() != null);
             Frames(4.1f);
             Until(() => Scene == "MainMenu");
@@ -247,10 +253,10 @@ namespace Tests
             foreach (var c in cases)
             {
                 Do("set WindowPasswordRecovery.smsVerify " + c.sms, "set WindowPasswordRecovery.inputPassword " + c.password,
-                    "set WindowPasswordRecovery.inputRepeatPassword " + c.repeat, "call WindowPasswordRecovery.OnClickUpdatePassword", "wait 0.2");
-                Assert.True(c.shown.gameObject.activeSelf);
-                Assert.Equal(Text(c.id), c.shown.text);
+                    "set WindowPasswordRecovery.inputRepeatPassword " + c.repeat, "call WindowPasswordRecovery.OnClickUpdatePassword");
+                Until(() => c.shown.gameObject.activeSelf && c.shown.text == Text(c.id));
             }
+            Assert.True(w.updatePasswordBttn_1.gameObject.activeSelf);
             Assert.Equal("secret1", u.Password);
         }
 

@@ -121,7 +121,7 @@ namespace Tests
             File.WriteAllBytes(image, Png);
             Environment.SetEnvironmentVariable("GALLERY_IMAGE", image);
             Do("call WindowProfileEdit.OnSwitchAvatar");
-            Until(() => w.avatarIco.sprite != null && PlayerPrefs.GetString("avatarurl") != "");
+            Until(() => w.avatarIco.sprite != null);
             Do("call WindowProfileEdit.OnClickDone");
             Until(() => Find<WindowPlayerProfile>() != null);
             Assert.Equal((nick, "hello", 2), (u.Nickname, u.About, u.CountryId));
@@ -141,6 +141,8 @@ namespace Tests
             Do("call WindowProfileEdit.OnClickDone", "wait 1");
             Assert.NotNull(Find<WindowProfileEdit>());
             Assert.Equal("user" + u.Id, u.Nickname);
+            Do("set WindowProfileEdit.inputNickName " + u.Nickname, "call WindowProfileEdit.OnClickDone");
+            Until(() => Find<WindowPlayerProfile>() != null);
         }
 
         [Fact]

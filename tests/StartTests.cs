@@ -110,6 +110,8 @@ namespace Tests
             Do("key Q", "wait 0.05", "key Space", "wait 0.05", "key C", "wait 0.05");
             Assert.True(ui.InterfaceAuthorization.IsVisibleAnimator);
             Assert.Equal(new[] { "Errored", "Normal" }, ui.InputPhone.animator.triggers);
+            Do("call CInputPhone.OnClickText", "keyboard 70112345", "wait 0.05");
+            Assert.Equal("701 123 45", Find<CInputPhone>().inputText.text);
         }
 
         [Fact]

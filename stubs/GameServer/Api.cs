@@ -62,12 +62,16 @@ namespace GameServer
 
         static string Code() { return RandomNumberGenerator.GetInt32(100000, 1000000).ToString(); }
 
-        JsonObject CodeAnswer(string phone)
+        /// <summary>Sends the code by "SMS" (the console); only the registration answer carries it too, as its window checks it.</summary>
+        JsonObject CodeAnswer(string phone, bool withCode)
         {
             string code = Code();
             state.Codes[phone] = code;
+            Console.WriteLine("SMS to " + phone + ": " + code);
             ulong now = State.Now();
-            return new JsonObject { ["code"] = code, ["timestamp"] = now, ["expirationTimestamp"] = now + 60000 };
+            var answer = new JsonObject { ["timestamp"] = now, ["expirationTimestamp"] = now + 60000 };
+            if (withCode) answer["code"] = code;
+            return answer;
         }
 
         JsonNode Call(string method, JsonObject p, ulong userId)
@@ -91,14 +95,14 @@ namespace GameServer
                 {
                     string phone = Need(p, "phone");
                     if (state.Users.Any(u => u.Phone == phone)) throw new RpcError(409, "This number already exists");
-                    return CodeAnswer(phone);
+                    return CodeAnswer(phone, true);
                 }
 
                 case "password_recovery":
                 {
                     string phone = Need(p, "phone");
                     if (!state.Users.Any(u => u.Phone == phone)) throw new RpcError(404, "Unknown phone");
-                    return CodeAnswer(phone);
+                    return CodeAnswer(phone, false);
                 }
 
                 case "password_update":

@@ -117,16 +117,17 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             var op = new UnityWebRequestAsyncOperation { webRequest = this };
-            Task.Run(() => Run()).ContinueWith(_ => { isDone = true; op.done = true; });
+            string address = ServerAddress.Map(url);
+            Task.Run(() => Run(address)).ContinueWith(_ => { isDone = true; op.done = true; });
             return op;
         }
 
-        async Task Run()
+        async Task Run(string address)
         {
             using var cts = new CancellationTokenSource(timeout > 0 ? TimeSpan.FromSeconds(timeout) : Timeout.InfiniteTimeSpan);
             try
             {
-                var msg = new HttpRequestMessage(new HttpMethod(method), ServerAddress.Map(url));
+                var msg = new HttpRequestMessage(new HttpMethod(method), address);
                 if (uploadHandler?.data != null)
                 {
                     msg.Content = new ByteArrayContent(uploadHandler.data);
