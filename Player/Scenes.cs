@@ -202,6 +202,7 @@ namespace Player
                 .CreateRoomWindow("windowCreateOpenRoom", typeof(WindowCreateOpenRoom), "minimumBetOpen")
                 .CreateRoomWindow("windowCreatePrivateRoom", typeof(WindowCreatePrivateRoom), "minimumBetPrivate")
                 .Input("WindowCreatePrivateRoom.inputPassword", "OnInputPasswordChange")
+                .Inactive("WindowCreatePrivateRoom.errorPassword")
                 .Add("windowEnterPassword", typeof(WindowEnterPasswordToPrivateGameRoom))
                 .Alias("WindowEnterPasswordToPrivateGameRoom.winRooms", "windowRooms")
                 .Input("WindowEnterPasswordToPrivateGameRoom.inputPassword", "OnChangeText")

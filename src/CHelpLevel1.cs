@@ -58,9 +58,10 @@ public class CHelpLevel1 : MonoBehaviour
         {
             helpText.SetActive(!helpText.activeSelf);
 
+            // Run by the help window, as UpdateCanvas hides this item, which would stop it here.
             if (helpText.activeSelf)
             {
-                StartCoroutine(UpdateCanvas());
+                FindObjectOfType<CWinHelp>().StartCoroutine(UpdateCanvas());
             }
         }
         else

@@ -47,6 +47,16 @@ public class CWinHelp : MonoBehaviour {
 		endObjInHelp = parentObject.transform.GetChild(0);
 	}
 
+	/// <summary>
+	/// A retry stopped by closing the window, or a failure that came while it was closed, is asked
+	/// again when it opens, unless the help is loaded or a request is in flight.
+	/// </summary>
+	void OnEnable() {
+		if (help != null && helpChapter == null && !help.IsIOProcess ()) {
+			help.GetHelp (HelpGetSuccess, HelpGetError);
+		}
+	}
+
 	void Update () {
 		if (Input.GetKeyDown (KeyCode.Escape)) {
 			OnClickMainMenu ();
@@ -119,7 +129,7 @@ public class CWinHelp : MonoBehaviour {
 	/// <param name="response">Ответ сервера</param>
 	void HelpGetError(BaseJsonRpcResponse response) {
 		// Each failure schedules another request after 5 seconds, so requests keep repeating until
-		// one succeeds.
+		// one succeeds or the window closes; OnEnable asks again when it opens.
 		StartCoroutine (ReHelpGet ());
 	}
 	/// <summary>

@@ -35,7 +35,7 @@ public class Clocalization : MonoBehaviour {
     /// <summary>
     /// The names follow the three Russian forms, but only their order matters here. 0 is the "many"
     /// form (фишек), 1 is the "one" form (фишка) and 2 is the "few" form (фишки). This matches the
-    /// column order inside the Russian block.
+    /// column order inside each language block.
     /// </summary>
     public enum eDeclensionType{
         e_Decl_Fishek,
@@ -45,29 +45,29 @@ public class Clocalization : MonoBehaviour {
 
     /// <summary>
     /// Indexed as [language, word, form], so every block must keep the same shape: 2 languages by 4
-    /// words by 3 forms. The Russian columns are ordered many, one, few. The English block puts the
-    /// singular in column 0, so the English columns follow a different order from the Russian ones.
+    /// words by 3 forms. Both blocks order their columns many, one, few, so the English singular
+    /// is in column 1.
     /// </summary>
     private static string[,,] translation = new string[,,] {
         {
             {// declension type minute
-                "minute",
                 "minutes",
+                "minute",
                 "minutes"
             },
             {
-                "hour",
                 "hours",
+                "hour",
                 "hours"
             },
 			{
-				"chip",
 				"chips",
+				"chip",
 				"chips"
 			},
 			{
-				"game",
 				"games",
+				"game",
 				"games"
 			}
         },
@@ -463,7 +463,7 @@ public class Clocalization : MonoBehaviour {
 			languageNumber = 1;
 			break;
 		default:
-			languageNumber = 1;
+			languageNumber = 0;
 			break;
 		}
 

@@ -183,13 +183,17 @@ public class GameManager : MonoBehaviour
         }
         // Stops any pending retry started by ReadConnectionListError, so that no further re-read
         // runs once the list has been delivered.
-        StopCoroutine(coroutineWaitGetConnectionList_1);
-        // Callbacks are not cleared after delivery, so every later call to GetConnectionList
-        // invokes all earlier callers again.
+        if (coroutineWaitGetConnectionList_1 != null)
+        {
+            StopCoroutine(coroutineWaitGetConnectionList_1);
+        }
+        // Each caller is answered once; a later call to GetConnectionList answers only its own
+        // and any still waiting.
         foreach (delegatResultGetConnectionList _callback in callBackGetConnectionList)
         {
             _callback?.Invoke(connectList.GetResultLoad());
         }
+        callBackGetConnectionList.Clear();
     }
 
     private void ReadConnectionListSuccess(BaseJsonRpcResponse response)
@@ -314,11 +318,12 @@ public class GameManager : MonoBehaviour
             UnityWebRequest www = UnityWebRequestTexture.GetTexture(path);
             Debug.Log("Start load texture of: " + path);
             yield return www.SendWebRequest();
-            // On failure the sprite stays null, so the next pass tries the same entry again with
-            // no delay.
+            // A failed entry is dropped, so the entries behind it still load; a later GetSprite of
+            // the same path asks again.
             if (www.isNetworkError || www.isHttpError)
             {
                 Debug.Log("Get ico error: " + www.error);
+                listTextureReading.Remove(curTexture);
             }
             else
             {
@@ -332,6 +337,7 @@ public class GameManager : MonoBehaviour
                 catch (Exception ex)
                 {
                     Debug.LogError("Create ico error: " + ex);
+                    listTextureReading.Remove(curTexture);
                 }
             }
             www.Dispose();

@@ -254,8 +254,8 @@ public class GameRoomManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Folding after confirmation reads the game id from the last confirm response. This runs only
-	/// after callGameConfirm has stored that response.
+	/// Folding reads the game id from the server's last confirm message, which also stands when the
+	/// player was confirmed automatically and never answered it.
 	/// </summary>
 	public void OnPressPass()
 	{
@@ -277,7 +277,7 @@ public class GameRoomManager : MonoBehaviour
 		winAskConfirmAddMoney.SetActive(false);
 		winNoMoney.SetActive(false);
 
-		socketCannel.WSAnswerBetFold(gameConfirmResponce.Result.gameId, 1);
+		socketCannel.WSAnswerBetFold(socketCannel.gameConfirm.Params.gameId, 1);
 	}
 
 	public void OnPressCancelQuestionAddMonewForConfirm()
@@ -721,9 +721,9 @@ public class GameRoomManager : MonoBehaviour
 		//Если уровень Azi
 		if (dgl.EndedAt != null)
 		{
-			// When HasAzi is present it decides the outcome alone. Winner highlighting and the
-			// game-over reset run only when HasAzi is absent.
-			if (dgl.HasAzi != null)
+			// A HasAzi other than zero decides the outcome alone. Winner highlighting and the
+			// game-over reset run when HasAzi is absent or zero.
+			if (dgl.HasAzi != null && System.Convert.ToByte(dgl.HasAzi) != 0)
 			{
 				if (System.Convert.ToByte(dgl.HasAzi) != 0)
 				{

@@ -110,7 +110,7 @@ public class MainMenuManager : MonoBehaviour
     private void SuccessRoomJoin(NORROREL.BaseJsonRpcResponse response)
     {
         NORROREL.JsonRpcResponseRoomJoin resp = (NORROREL.JsonRpcResponseRoomJoin)response;
-        // Only status code 1 loads the game. Any other code just clears IsRoomJoin.
+        // Only status code 1 loads the game. Any other code undoes the join as an error does.
         if (resp.Result.statusCode == 1)
         {
             Debug.Log("####### RoomID = " + resp.Result.gameRoom.id);
@@ -120,6 +120,10 @@ public class MainMenuManager : MonoBehaviour
             PlayerPrefs.SetString("CurrentRoomData", JsonTextRoomData);
 
             SceneManager.LoadSceneAsync("Game");
+        }
+        else
+        {
+            ErrorRoomJoin(response);
         }
         IsRoomJoin = false;
     }

@@ -28,7 +28,7 @@ public class WindowCreateOpenRoom : MonoBehaviour
     public Button btnCreateGame;
 
     private byte unusedСardSuit = 4;
-    private eRoomType roomType = eRoomType.One;
+    private eRoomType roomType = eRoomType.Friend;
     private byte capacity = 3;
     private NORROREL.CIsUniqueRoomName testIsUniqueRoomName;
     private NORROREL.CGameRoomCreate gameRoomCreate;
@@ -85,7 +85,7 @@ public class WindowCreateOpenRoom : MonoBehaviour
         // of the four leaves the previous room type and labels in place.
         if (minimumBet.text.Equals("100"))
         {
-            roomType = eRoomType.One;
+            roomType = eRoomType.Friend;
             maximumBet.text = "1 000";
             textRoomType.text = "Friendly";
             imageTypeRoom.sprite = spryreRoomFriend;
@@ -93,7 +93,7 @@ public class WindowCreateOpenRoom : MonoBehaviour
 
         if (minimumBet.text.Equals("200"))
         {
-            roomType = eRoomType.Friend;
+            roomType = eRoomType.One;
             maximumBet.text = "2 000";
             textRoomType.text = "First";
             imageTypeRoom.sprite = spryreRoomOne;

@@ -35,7 +35,7 @@ public class WindowCreatePrivateRoom : MonoBehaviour
     public Button btnCreateGame;
 
     private byte unusedСardSuit = 4;
-    private eRoomType roomType = eRoomType.One;
+    private eRoomType roomType = eRoomType.Friend;
     private byte capacity = 3;
     private NORROREL.CIsUniqueRoomName testIsUniqueRoomName;
     private NORROREL.CGameRoomCreate gameRoomCreate;
@@ -140,7 +140,7 @@ public class WindowCreatePrivateRoom : MonoBehaviour
         // settings.
         if (minimumBet.text.Equals("100"))
         {
-            roomType = eRoomType.One;
+            roomType = eRoomType.Friend;
             maximumBet.text = "1 000";
             textRoomType.text = "Friendly";
             imageTypeRoom.sprite = spryreRoomFriend;
@@ -148,7 +148,7 @@ public class WindowCreatePrivateRoom : MonoBehaviour
 
         if (minimumBet.text.Equals("200"))
         {                      
-            roomType = eRoomType.Friend;
+            roomType = eRoomType.One;
             maximumBet.text = "2 000";
             textRoomType.text = "First";
             imageTypeRoom.sprite = spryreRoomOne;
@@ -176,7 +176,9 @@ public class WindowCreatePrivateRoom : MonoBehaviour
         // controls or sending anything.
         if (inputPassword.text.Length < 6)
         {
-            StartCoroutine(ViewErrorRoomName(279));
+            // The password error shows until ViewErrorPassword hides it 3 seconds later.
+            errorPassword.SetActive(true);
+            StartCoroutine(ViewErrorPassword());
             return;
         }
 

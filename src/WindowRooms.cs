@@ -238,7 +238,7 @@ public class WindowRooms : MonoBehaviour
     /// <param name="response">Обраная информация о ошибке</param>
     private void ReadRoomListError(BaseJsonRpcResponse response)
     {
-
+        download.SetActive(false);
     }
 
 
@@ -249,7 +249,7 @@ public class WindowRooms : MonoBehaviour
 
     private void SearchRoomListError(BaseJsonRpcResponse response)
     {
-
+        download.SetActive(false);
     }
 
     /// <summary>

@@ -42,26 +42,29 @@ namespace Tests
         }
 
         /// <summary>A server that answers every call with a proxy's HTML error page.</summary>
-        public static readonly Lazy<string> JunkServer = new Lazy<string>(() =>
+        public static readonly Lazy<string> JunkServer = new Lazy<string>(() => Serve(502, "text/html", "<html><body>502 Bad Gateway</body></html>"));
+
+        /// <summary>A server that answers every call with the same status and body.</summary>
+        public static string Serve(int status, string type, string body)
         {
             string url = FreeUrl();
             var listener = new HttpListener();
             listener.Prefixes.Add(url + "/");
             listener.Start();
-            byte[] page = Encoding.UTF8.GetBytes("<html><body>502 Bad Gateway</body></html>");
+            byte[] page = Encoding.UTF8.GetBytes(body);
             Task.Run(async () =>
             {
                 while (true)
                 {
                     HttpListenerContext c = await listener.GetContextAsync();
-                    c.Response.StatusCode = 502;
-                    c.Response.ContentType = "text/html";
+                    c.Response.StatusCode = status;
+                    c.Response.ContentType = type;
                     c.Response.OutputStream.Write(page);
                     c.Response.Close();
                 }
             });
             return url;
-        });
+        }
 
         public void Dispose()
         {

@@ -46,12 +46,13 @@ namespace Tests
             OpenLobby();
             string name = "open" + State.NextId();
             Do("call WindowRooms.OnClickCreateRoom", "call WindowCreateRoom.OnClickCreateOpenRoom",
-                "set WindowCreateOpenRoom.inputRoomName " + name, "set WindowCreateOpenRoom.minimumBet 500",
-                "set WindowCreateOpenRoom.inputPlayers 1", "call WindowCreateOpenRoom.OnSelectPlayers", "call WindowCreateOpenRoom.OnClickBttnMasty 2",
-                "call WindowCreateOpenRoom.OnClickCreateGame");
+                "set WindowCreateOpenRoom.inputRoomName " + name, "set WindowCreateOpenRoom.minimumBet 200",
+                "set WindowCreateOpenRoom.inputPlayers 1", "call WindowCreateOpenRoom.OnSelectPlayers", "call WindowCreateOpenRoom.OnClickBttnMasty 2");
+            Assert.Equal("First", Find<WindowCreateOpenRoom>().textRoomType.text);
+            Do("call WindowCreateOpenRoom.OnClickCreateGame");
             Until(() => Scene == "Game");
             var room = State.Locked(() => State.Rooms.Single(r => r.Name == name));
-            Assert.Equal((3, 5, 2, false), (room.Type, (int)room.Capacity, (int)room.UnusedCardSuit, room.Privacy));
+            Assert.Equal((eRoomType.One, 200u, 5, 2, false), ((eRoomType)room.Type, (uint)State.RoomType(room.Type)["min_bid"], (int)room.Capacity, (int)room.UnusedCardSuit, room.Privacy));
             Assert.Equal(name, Find<GameRoomManager>().CurrentRoomInfo.name);
         }
 
@@ -63,7 +64,8 @@ namespace Tests
             Do("call WindowRooms.OnClickCreateRoom", "call WindowCreateRoom.OnClickCreatePrivateRoom",
                 "set WindowCreatePrivateRoom.inputRoomName " + name, "set WindowCreatePrivateRoom.inputPassword abc", "call WindowCreatePrivateRoom.OnClickCreateGame");
             var w = Find<WindowCreatePrivateRoom>();
-            Assert.Equal(Clocalization.GetLocalizationText(279), w.errorRoomName.text);
+            Assert.True(w.errorPassword.activeSelf);
+            Assert.False(w.errorRoomName.gameObject.activeSelf);
             Do("set WindowCreatePrivateRoom.inputPassword secret12", "call WindowCreatePrivateRoom.OnClickCreateGame");
             Until(() => Find<WindowEnterPasswordToPrivateGameRoom>() != null);
             var room = State.Locked(() => State.Rooms.Single(r => r.Name == name));
@@ -89,7 +91,18 @@ namespace Tests
         public void OpenRoomRowJoinsAndStoresTheRoom()
         {
             var room = NewRoom();
-            EnterRoom(NewUser(), room);
+            SignIn(NewUser());
+            Do("call WindowMainMenu.OnClickWindowRooms");
+            Func<CRoomItem> row = () => Runtime.FindAll<CRoomItem>().FirstOrDefault(r => r.textNameRoom.text == room.Name);
+            Until(() => row() != null);
+            Offline(() =>
+            {
+                row().OnRoomClick();
+                Until(() => Find<CWinIO>() == null);
+            }, ServerFixture.Serve(200, "application/json", "{\"jsonrpc\":\"2.0\",\"result\":{\"statusCode\":0},\"id\":1}"));
+            Assert.False(Find<MainMenuManager>().IsRoomJoin);
+            Until(() => row() != null);
+            row().OnRoomClick();
             Until(() => Scene == "Game");
             Assert.Contains("\"id\":" + room.Id, PlayerPrefs.GetString("CurrentRoomData"));
         }

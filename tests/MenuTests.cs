@@ -64,6 +64,7 @@ namespace Tests
         [Fact]
         public void ProfileShowsTheUserAndOpensItsWindows()
         {
+            Environment.SetEnvironmentVariable("SYSTEM_LANGUAGE", "Russian");
             var u = NewUser();
             State.Locked(() => { State.Avatars[u.Id + 1000000] = (u.Id + ".png", Png, u.Id); u.AvatarId = u.Id + 1000000; u.GameTime = 335; u.GameCount = 21; u.About = "hi"; return 0; });
             SignIn(u);
@@ -120,6 +121,7 @@ namespace Tests
             string image = Path.Combine(Path.GetTempPath(), "avatar-" + u.Id + ".png");
             File.WriteAllBytes(image, Png);
             Environment.SetEnvironmentVariable("GALLERY_IMAGE", image);
+            GameManager.instance.GetSprite("avatars/missing.png", null);
             Do("call WindowProfileEdit.OnSwitchAvatar");
             Until(() => w.avatarIco.sprite != null);
             Do("call WindowProfileEdit.OnClickDone");
@@ -173,9 +175,14 @@ namespace Tests
             {
                 Do("call WindowMainMenu.OnClickWindowHelp");
                 Until(() => Reported("help_get. Error response deserialize"));
+                UserReportingScript.Reports.Clear();
+                Frames(5.1f);
+                Until(() => Reported("help_get. Error response deserialize"));
+                Do("call CWinHelp.OnClickMainMenu");
             }, ServerFixture.JunkServer.Value);
+            Frames(5.1f);
             Assert.Empty(Runtime.FindAll<CHelpLevel0>());
-            Frames(4.5f);
+            Do("call WindowMainMenu.OnClickWindowHelp");
             Until(() => Runtime.FindAll<CHelpLevel0>().Count == 2);
         }
 
@@ -205,15 +212,19 @@ namespace Tests
             State.Locked(() => { State.Connections.Add(new Connection { Id = State.NextId(), OwnerId = u.Id, FriendId = friend.Id }); return 0; });
             SignIn(u);
             var got = new List<ResultIsUserConnectionList>();
+            GameManager.instance.GetConnectionList(r => got.Add(r));
+            Until(() => got.Count == 1);
             Offline(() =>
             {
                 GameManager.instance.GetConnectionList(r => got.Add(r));
                 Frames(1);
             });
-            Assert.Empty(got);
+            Assert.Single(got);
             GameManager.instance.GetConnectionList(r => got.Add(r));
-            Until(() => got.Count == 2);
-            Assert.Equal(friend.Nickname, got[1].userList.Single().nickname);
+            Until(() => got.Count == 3);
+            Frames(1);
+            Assert.Equal(3, got.Count);
+            Assert.Equal(friend.Nickname, got[2].userList.Single().nickname);
         }
 
         [Fact]

@@ -49,11 +49,13 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData(21, "фишка")]
-        [InlineData(112, "фишек")]
-        [InlineData(104, "фишки")]
-        public void DeclensionFollowsTheLastTwoDigits(int number, string word)
+        [InlineData(21, "Russian", "фишка")]
+        [InlineData(112, "Russian", "фишек")]
+        [InlineData(104, "Russian", "фишки")]
+        [InlineData(5, "English", "chips")]
+        public void DeclensionFollowsTheLastTwoDigits(int number, string language, string word)
         {
+            Environment.SetEnvironmentVariable("SYSTEM_LANGUAGE", language);
             Assert.Equal(word, Clocalization.GetDeclensionType(number, Clocalization.eDeclensionTextType.e_Decl_Chips));
         }
 

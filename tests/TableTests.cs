@@ -86,6 +86,11 @@ namespace Tests
             Frames(3.1f);
             Assert.False(g.winAzi.activeSelf);
             Assert.False(g.winIWinner.activeSelf);
+            var confirm = new JsonObject { ["gameId"] = 4242, ["minimumStartBet"] = 100, ["autoconfirm"] = 1, ["timestamp"] = 0, ["timeout"] = 30, ["needRecharge"] = 0 };
+            Push(room, "game_confirm", new JsonObject { ["params"] = confirm }, "rpc_conf");
+            Until(() => g.btnPass.gameObject.activeSelf && !g.btnPlay.gameObject.activeSelf);
+            Do("call GameRoomManager.OnPressPass");
+            Assert.Contains(Runtime.Log, l => l.Contains("bet_fold") && l.Contains("\"gameId\":4242"));
         }
 
         [Fact]

@@ -237,7 +237,7 @@ namespace GameServer
                     break;
 
                 case "bet_fold":
-                    c.fold.Cancel();
+                    c.fold?.Cancel();
                     break;
 
                 case "message_send":

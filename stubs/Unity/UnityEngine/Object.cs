@@ -232,14 +232,16 @@ namespace UnityEngine
             return co;
         }
 
+        /// <summary>A null routine throws, as in Unity.</summary>
         public void StopCoroutine(Coroutine routine)
         {
-            if (routine != null) routine.done = true;
+            if (routine == null) throw new NullReferenceException("routine is null");
+            routine.done = true;
         }
 
         public void StopCoroutine(IEnumerator routine)
         {
-            if (routine == null) return;
+            if (routine == null) throw new NullReferenceException("routine is null");
             foreach (Coroutine co in Runtime.coroutines)
             {
                 if (co.owner == this && co.root == routine) co.done = true;
