@@ -63,6 +63,7 @@ public class JsonRpcRequest
         yield return request.SendWebRequest();
 
         string resultJson = request.downloadHandler.text;
+        request.Dispose();
         Debug.Log(resultJson);
 
         JsonRpcResponse resp = null;

@@ -67,6 +67,7 @@ public class JsonRpcRequestGetProfile
         yield return request.SendWebRequest();
 
         string resultJson = request.downloadHandler.text;
+        request.Dispose();
         Debug.Log("Get user profile request, result: " + resultJson);
 
         JsonRpcResponseGetProfile resp = null;

@@ -66,6 +66,7 @@ public class JsonRpcRequestProtected
         yield return request.SendWebRequest();
 
         string resultJson = request.downloadHandler.text;
+        request.Dispose();
         Debug.Log(resultJson);
 
         JsonRpcResponse resp = null;

@@ -39,7 +39,7 @@ namespace NORROREL
             // The form field is named avatar, and the file name is sent unchanged.
             formData.Add(new MultipartFormFileSection("avatar", bytesToSend, fileName, "multipart/form-data"));
 
-            UnityWebRequest request = new UnityWebRequest();
+            UnityWebRequest request;
             request = UnityWebRequest.Post(NORROREL.Url_HTTPS_Server, formData);
 
             request.timeout = 10;
@@ -51,6 +51,7 @@ namespace NORROREL
             yield return request.SendWebRequest();
 
             string response = request.downloadHandler.text;
+            request.Dispose();
 
             Debug.Log("Get response RoomJoin: " + response);
 

@@ -73,6 +73,7 @@ namespace NORROREL
             yield return request.SendWebRequest();
 
             string responseText = request.downloadHandler.text;
+            request.Dispose();
 
             Debug.Log("<<<<<< " + GetType().Name + " response: " + responseText);
 

@@ -19,11 +19,11 @@ namespace NORROREL
         public double jsonrpc = 2;
 
         [JsonIgnore]
-        private System.Random rand = new System.Random();
+        private static System.Random rand = new System.Random();
 
         /// <summary>
-        /// Each request gets a non-negative random int as its rpcId. Each instance has its own
-        /// Random, so instances created close together may get the same seed and so the same id.
+        /// Each request gets a non-negative random int as its rpcId. One Random serves every
+        /// instance, so requests created close together still get different ids.
         /// </summary>
         public BaseWSRpcRequest()
         {

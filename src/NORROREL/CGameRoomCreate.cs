@@ -45,10 +45,7 @@ namespace NORROREL {
         public System.Object userPlayer2Id { get; set; }
         public System.Object userPlayer3Id { get; set; }
         public System.Object userPlayer4Id { get; set; }
-        /// <summary>
-        /// This key is spelled serPlayer5Id, so it only binds to a JSON field of that same name.
-        /// </summary>
-        public System.Object serPlayer5Id { get; set; }
+        public System.Object userPlayer5Id { get; set; }
         public System.Object userPlayer6Id { get; set; }
         public System.Object userPlayer7Id { get; set; }
         public System.Object userPlayer8Id { get; set; }

@@ -52,6 +52,7 @@ namespace NORROREL
             yield return request.SendWebRequest();
 
             string response = request.downloadHandler.text;
+            request.Dispose();
 
             Debug.Log("Get user: " + response);
 
