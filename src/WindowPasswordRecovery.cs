@@ -186,6 +186,9 @@ public class WindowPasswordRecovery : Window
 
 	void OnEnable()
 	{
+		// Requests stopped by closing the window no longer hold their locks.
+		IsSendCode = false;
+		IsUpdatePassword = false;
 		updatePasswordBttn_1.gameObject.SetActive(true);
 		updatePasswordBttn_2.gameObject.SetActive(false);
 		sendMeCodeBttn_1.gameObject.SetActive(true);

@@ -265,9 +265,14 @@ namespace Tests
         {
             var u = NewUser();
             OpenAuthorization();
-            Do("call WindowAuthorization.OnClickForgotPassword", "set WindowPasswordRecovery.inputNumberPhone " + u.Phone.Substring(2),
-                "call WindowPasswordRecovery.OnClickSendMeCodeBttn_1");
+            Do("call WindowAuthorization.OnClickForgotPassword", "set WindowPasswordRecovery.inputNumberPhone " + u.Phone.Substring(2));
             var w = Find<WindowPasswordRecovery>();
+            Offline(() =>
+            {
+                w.OnClickSendMeCodeBttn_1();
+                w.OnClickBack();
+            });
+            Do("call WindowAuthorization.OnClickForgotPassword", "call WindowPasswordRecovery.OnClickSendMeCodeBttn_1");
             Until(() => w.textReSendCode.gameObject.activeSelf);
             string code = State.Locked(() => State.Codes[u.Phone]);
             Do("set WindowPasswordRecovery.smsVerify " + code, "set WindowPasswordRecovery.inputPassword newpass1",
