@@ -318,12 +318,9 @@ public class GameManager : MonoBehaviour
             UnityWebRequest www = UnityWebRequestTexture.GetTexture(path);
             Debug.Log("Start load texture of: " + path);
             yield return www.SendWebRequest();
-            // A failed entry is dropped, so the entries behind it still load; a later GetSprite of
-            // the same path asks again.
             if (www.isNetworkError || www.isHttpError)
             {
                 Debug.Log("Get ico error: " + www.error);
-                listTextureReading.Remove(curTexture);
             }
             else
             {
@@ -337,10 +334,15 @@ public class GameManager : MonoBehaviour
                 catch (Exception ex)
                 {
                     Debug.LogError("Create ico error: " + ex);
-                    listTextureReading.Remove(curTexture);
                 }
             }
             www.Dispose();
+            // A failed entry, still without a sprite, is dropped, so the entries behind it load; a
+            // later GetSprite of the same path asks again.
+            if (curTexture.sprite == null)
+            {
+                listTextureReading.Remove(curTexture);
+            }
         }
     }
 }

@@ -91,10 +91,8 @@ namespace Tests
         public void OpenRoomRowJoinsAndStoresTheRoom()
         {
             var room = NewRoom();
-            SignIn(NewUser());
-            Do("call WindowMainMenu.OnClickWindowRooms");
+            OpenLobby();
             Func<CRoomItem> row = () => Runtime.FindAll<CRoomItem>().FirstOrDefault(r => r.textNameRoom.text == room.Name);
-            Until(() => row() != null);
             Offline(() =>
             {
                 row().OnRoomClick();
