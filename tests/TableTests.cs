@@ -246,7 +246,7 @@ namespace Tests
             var w = Find<WindowHowMuchMoneyYouCanUseInThisGame>();
             Do("set WindowHowMuchMoneyYouCanUseInThisGame.sliderMoneyYouCanUse 1175");
             Assert.Equal("1100", w.sliderText.text);
-            Do("set WindowHowMuchMoneyYouCanUseInThisGame.sliderMoneyYouCanUse 5000", "call СMainSlider.OnPointerUp");
+            Do("set WindowHowMuchMoneyYouCanUseInThisGame.sliderMoneyYouCanUse 5000", "call CMainSlider.OnPointerUp");
             Assert.Equal(10000, w.sliderMoneyYouCanUse.maxValue);
             Do("call WindowHowMuchMoneyYouCanUseInThisGame.OnClickExportPlay");
             Until(() => w.winErrorAddMoney.activeSelf);

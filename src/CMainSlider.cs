@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// Класс расширения Slider, отслеживающий конец изменения элемента
 /// </summary>
 [RequireComponent (typeof(Slider))]
-public class СMainSlider : MonoBehaviour, IPointerUpHandler {
+public class CMainSlider : MonoBehaviour, IPointerUpHandler {
 	/// <summary>
 	/// Ссылка на игровой объект, который должен реагировать на окончание изменения значения слайдера
 	/// </summary>
