@@ -107,7 +107,7 @@ public class CMainPlayerIco : MonoBehaviour
         icoPlayer.sprite = sprite;
     }
 
-    public bool IsСoupleСards(ulong _playerId)
+    public bool IsCoupleCards(ulong _playerId)
     {
         if (playerId != _playerId)
             return false;

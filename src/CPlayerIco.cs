@@ -112,7 +112,7 @@ public class CPlayerIco : MonoBehaviour
         return true;
     }
 
-    public bool IsСoupleСards(ulong _playerId)
+    public bool IsCoupleCards(ulong _playerId)
     {
         if (playerId == 0 || playerId != _playerId)
             return false;

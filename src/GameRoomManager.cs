@@ -1054,11 +1054,11 @@ public class GameRoomManager : MonoBehaviour
 	{
 		playBoard.ClearBoard();
 
-		if (!mainIco.IsСoupleСards(gr.Params.userID))
+		if (!mainIco.IsCoupleCards(gr.Params.userID))
 		{
 			foreach (CPlayerIco sm in playersIco)
 			{
-				if (sm.IsСoupleСards(gr.Params.userID))
+				if (sm.IsCoupleCards(gr.Params.userID))
 				{
 					break;
 				}

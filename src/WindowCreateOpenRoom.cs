@@ -27,7 +27,7 @@ public class WindowCreateOpenRoom : MonoBehaviour
     public Text errorRoomName;
     public Button btnCreateGame;
 
-    private byte unusedСardSuit = 4;
+    private byte unusedCardSuit = 4;
     private eRoomType roomType = eRoomType.Friend;
     private byte capacity = 3;
     private NORROREL.CIsUniqueRoomName testIsUniqueRoomName;
@@ -124,7 +124,7 @@ public class WindowCreateOpenRoom : MonoBehaviour
     {
         // Stored before the checks, so a number outside 1–4 is still kept although no marker is
         // shown.
-        unusedСardSuit = (byte)number;
+        unusedCardSuit = (byte)number;
 
         if (number == 1)
         {
@@ -234,7 +234,7 @@ public class WindowCreateOpenRoom : MonoBehaviour
             inputRoomName.text,
             0,
             roomType,
-            unusedСardSuit,
+            unusedCardSuit,
             capacity,
             password: null,
             CreateRoomRequestSuccess,

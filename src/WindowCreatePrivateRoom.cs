@@ -34,7 +34,7 @@ public class WindowCreatePrivateRoom : MonoBehaviour
     public Sprite passNoEye;
     public Button btnCreateGame;
 
-    private byte unusedСardSuit = 4;
+    private byte unusedCardSuit = 4;
     private eRoomType roomType = eRoomType.Friend;
     private byte capacity = 3;
     private NORROREL.CIsUniqueRoomName testIsUniqueRoomName;
@@ -188,7 +188,7 @@ public class WindowCreatePrivateRoom : MonoBehaviour
     public void OnClickBttnMasty(int number)
     {
         // Kept even when outside 1–4, though then no marker is shown.
-        unusedСardSuit = (byte)number;        
+        unusedCardSuit = (byte)number;        
 
         if (number == 1)
         {
@@ -304,7 +304,7 @@ public class WindowCreatePrivateRoom : MonoBehaviour
             inputRoomName.text,
             1,
             roomType,
-            unusedСardSuit,
+            unusedCardSuit,
             capacity,
             inputPassword.text,
             CreateRoomRequestSuccess,

@@ -11,7 +11,7 @@ namespace NORROREL {
         /// Field names in the parameter table must match what the game_room_create method expects,
         /// including the exact spelling of unusedСardSuit.
         /// </summary>
-        public RoomCreateConfirmRequest(string name, byte privacy, eRoomType type, byte unusedСardSuit, byte capacity, string password
+        public RoomCreateConfirmRequest(string name, byte privacy, eRoomType type, byte unusedCardSuit, byte capacity, string password
             , RequestHandler success, RequestHandler error) : base(success, error) {
 
             Method = "game_room_create";
@@ -19,7 +19,7 @@ namespace NORROREL {
                     { "name", name },
                     { "privacy", privacy },
                     { "type", (int)type },
-                    { "unusedСardSuit", unusedСardSuit },
+                    { "unusedСardSuit", unusedCardSuit },
                     { "capacity", capacity },
                     { "password", password }
                 };
@@ -74,10 +74,10 @@ namespace NORROREL {
         /// <summary>
         /// Only one request is started per call; when BaseRecuestInit refuses, no request is sent.
         /// </summary>
-        public void CreateRoom(string name, byte privacy, eRoomType type, byte unusedСardSuit, byte capacity, string password
+        public void CreateRoom(string name, byte privacy, eRoomType type, byte unusedCardSuit, byte capacity, string password
             , BaseNORROREL<JsonRpcResponseRoomCreate>.RequestHandler success, BaseNORROREL<JsonRpcResponseRoomCreate>.RequestHandler error) {
 
-            RoomCreateConfirmRequest roomCreateConfirmRequest = new RoomCreateConfirmRequest(name, privacy, type, unusedСardSuit, capacity, password, RequestSuccess,RequestError);
+            RoomCreateConfirmRequest roomCreateConfirmRequest = new RoomCreateConfirmRequest(name, privacy, type, unusedCardSuit, capacity, password, RequestSuccess,RequestError);
 
             if (BaseRecuestInit(roomCreateConfirmRequest, success, error) == false) {
                 return;
