@@ -33,7 +33,7 @@ public class CCardDistrAnim : MonoBehaviour
     uint curAnimIndex = 0;
     uint indexMainCardAnim = 0;
 
-    Vector3 napr;
+    Vector3 dir;
 
     Coroutine endAnimation;
 
@@ -82,7 +82,7 @@ public class CCardDistrAnim : MonoBehaviour
                 return;
             }
 
-            cardDistr.transform.position = startTransform.position + napr * timeCurrAnim;
+            cardDistr.transform.position = startTransform.position + dir * timeCurrAnim;
             cardDistr.transform.Rotate(0, 0, 300 * Time.deltaTime);
 
             // Scale shrinks linearly from 1.0 at the start of a leg to 0.6 at its end, since
@@ -188,16 +188,16 @@ public class CCardDistrAnim : MonoBehaviour
 
             if (indexMainCardAnim == 0)
             {
-                // napr is a velocity, so after timeOneAnim seconds the card is at its target.
-                napr = (mainCard_0.transform.position - startTransform.position) / timeOneAnim;
+                // dir is a velocity, so after timeOneAnim seconds the card is at its target.
+                dir = (mainCard_0.transform.position - startTransform.position) / timeOneAnim;
             }
             else if (indexMainCardAnim == 1)
             {
-                napr = (mainCard_1.transform.position - startTransform.position) / timeOneAnim;
+                dir = (mainCard_1.transform.position - startTransform.position) / timeOneAnim;
             }
             else
             {
-                napr = (mainCard_2.transform.position - startTransform.position) / timeOneAnim;
+                dir = (mainCard_2.transform.position - startTransform.position) / timeOneAnim;
             }
             ++indexMainCardAnim;
             f_MainCard = true;
@@ -206,7 +206,7 @@ public class CCardDistrAnim : MonoBehaviour
         {
             f_MainCard = false;
 
-            napr = (playersIco[startIndex].gameObject.transform.position - startTransform.position) / timeOneAnim;
+            dir = (playersIco[startIndex].gameObject.transform.position - startTransform.position) / timeOneAnim;
         }
     }
 

@@ -59,13 +59,13 @@ public class CCards : MonoBehaviour
 
     /// <summary>
     /// Loads the texture from Resources/Cards/Sprites on every call and makes a new Sprite. It does
-    /// not look in cardSpryte. If the texture is missing, sprite is null and sprite.width throws.
+    /// not look in cardSpryte. If the texture is missing, texture is null and texture.width throws.
     /// </summary>
     public Sprite GetSprite(string name)
     {
-        var sprite = Resources.Load<Texture2D>("Cards/Sprites/" + name);
+        var texture = Resources.Load<Texture2D>("Cards/Sprites/" + name);
         // The rect covers the whole texture, and the pivot is at its centre.
-        Sprite returnSprite = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0.5f, 0.5f));
+        Sprite returnSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         returnSprite.name = name;
         return returnSprite;
     }

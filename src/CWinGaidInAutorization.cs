@@ -67,7 +67,7 @@ public class CWinGaidInAutorization : MonoBehaviour
         moveHelp = StartCoroutine(MoveHelpNew(scroll.value - startValue));
     }
 
-    #region MyRegion
+    #region Pages
 
     private void SelectViewHelp(int index)
     {

@@ -4,20 +4,20 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Connection-error window that stays up while it is shown explicitly, and otherwise hides while
-/// the error flag is set.
+/// the socket is connected.
 /// </summary>
 public class CWinIO : MonoBehaviour
 {
-    bool f_ErrorWSSIO = false;
+    bool f_Connected = false;
     bool f_Show = false;
 
-    public void ErrorWSSIO(bool f)
+    public void ErrorWSSIO(bool connected)
     {
-        f_ErrorWSSIO = f;
+        f_Connected = connected;
 
-        // Clearing the flag shows the window. Setting it leaves hiding to Update unless Show holds
+        // A lost connection shows the window. A live one leaves hiding to Update unless Show holds
         // it open.
-        if (!f_ErrorWSSIO)
+        if (!f_Connected)
         {
             gameObject.SetActive(true);
         }
@@ -25,7 +25,7 @@ public class CWinIO : MonoBehaviour
 
     void Update()
     {
-        if(f_ErrorWSSIO && !f_Show)
+        if(f_Connected && !f_Show)
         {
             gameObject.SetActive(false);
         }

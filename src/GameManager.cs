@@ -23,15 +23,15 @@ public class GameManager : MonoBehaviour
 
     private Coroutine coroutineGetBalance;
 
-    private Coroutine coroutineWaitGetConnectionList_0;
-    private Coroutine coroutineWaitGetConnectionList_1;
+    private Coroutine coroutineWaitGetConnectionList;
+    private Coroutine coroutineWaitReReadConnectionList;
 
     /// <summary>
-    /// Groups digits in threes from the right using d as the separator, e.g. 1234567 becomes "1 234
+    /// Groups digits in threes from the right with separator between them, e.g. 1234567 becomes "1 234
     /// 567"; the TrimStart removes the leading separator added when the digit count is a multiple
     /// of three, e.g. 123456.
     /// </summary>
-    public static string GetFormatBalance(uint balance, char d = ' ')
+    public static string GetFormatBalance(uint balance, char separator = ' ')
     {
         string st = "";
         string b = balance.ToString();
@@ -44,11 +44,11 @@ public class GameManager : MonoBehaviour
             if (count == 3)
             {
                 count = 0;
-                st = d + st;
+                st = separator + st;
             }
         }
 
-        st = st.TrimStart(d);
+        st = st.TrimStart(separator);
         return st;
     }
 
@@ -94,17 +94,17 @@ public class GameManager : MonoBehaviour
     {
         // Any wait already running is replaced rather than duplicated; the new wait still serves
         // every queued callback.
-        if (coroutineWaitGetConnectionList_0 != null)
+        if (coroutineWaitGetConnectionList != null)
         {
-            StopCoroutine(coroutineWaitGetConnectionList_0);
+            StopCoroutine(coroutineWaitGetConnectionList);
         }
-        if (coroutineWaitGetConnectionList_1 != null)
+        if (coroutineWaitReReadConnectionList != null)
         {
-            StopCoroutine(coroutineWaitGetConnectionList_1);
+            StopCoroutine(coroutineWaitReReadConnectionList);
         }
         callBackGetConnectionList.Add(callBack);
         connectList.ReadConnectionList(ReadConnectionListSuccess, ReadConnectionListError);
-        coroutineWaitGetConnectionList_0 = StartCoroutine(WaitGetConnectionList());
+        coroutineWaitGetConnectionList = StartCoroutine(WaitGetConnectionList());
     }
 
     public void GetSprite(string path, delegatGetTexture callBack)
@@ -183,9 +183,9 @@ public class GameManager : MonoBehaviour
         }
         // Stops any pending retry started by ReadConnectionListError, so that no further re-read
         // runs once the list has been delivered.
-        if (coroutineWaitGetConnectionList_1 != null)
+        if (coroutineWaitReReadConnectionList != null)
         {
-            StopCoroutine(coroutineWaitGetConnectionList_1);
+            StopCoroutine(coroutineWaitReReadConnectionList);
         }
         // Each caller is answered once; a later call to GetConnectionList answers only its own
         // and any still waiting.
@@ -205,7 +205,7 @@ public class GameManager : MonoBehaviour
     private void ReadConnectionListError(BaseJsonRpcResponse response)
     {
         // Запустить цикл чтения до удачного заверения
-        coroutineWaitGetConnectionList_1 = StartCoroutine(WaitReReadConnectionList());
+        coroutineWaitReReadConnectionList = StartCoroutine(WaitReReadConnectionList());
     }
 
     private IEnumerator WaitReReadConnectionList()

@@ -194,9 +194,9 @@ public class GameRoomManager : MonoBehaviour
 		winIO.GetComponent<CWinIO>().ErrorWSSIO(socketCannel.IsConnected());
 	}
 
-	public void SlideCardDeck(byte s)
+	public void SlideCardDeck(byte confirm)
 	{
-		socketCannel.WSSlideCardDeckRequest(socketCannel.slideCardDeckRequest.rpcId, s);
+		socketCannel.WSSlideCardDeckRequest(socketCannel.slideCardDeckRequest.rpcId, confirm);
 	}
 
 	public void SendReplic(string message)
@@ -561,24 +561,24 @@ public class GameRoomManager : MonoBehaviour
 	/// </summary>
 	uint GetMaxBet()
 	{
-		uint bank = mainIco.GetBalance();
+		uint balance = mainIco.GetBalance();
 
 		int recentBet = (int)mainIco.GetBet();
-		int stepBet = (int)socketCannel.betRequest.Params.minimumBet;
+		int minimumBet = (int)socketCannel.betRequest.Params.minimumBet;
 		int maximalBet = (int)socketCannel.betRequest.Params.maximumBet;
 
 		// A betStep of 0 divides by zero in floating point below, and the int cast of that result
 		// is undefined, so the server must send a positive step.
-		int delta = (int)socketCannel.betRequest.Params.betStep;
+		int betStep = (int)socketCannel.betRequest.Params.betStep;
 
 		// This can go negative when the minimum bet is more than the balance plus the placed bet.
 		// The uint cast below then wraps to a huge value, which leaves maximumBet as the result of
 		// the Min.
-		int allMoneyBank = (int)bank + recentBet - stepBet;
+		int allMoneyBank = (int)balance + recentBet - minimumBet;
 
-		allMoneyBank = (int)Mathf.Ceil((float)allMoneyBank / (float)delta) * delta;
+		allMoneyBank = (int)Mathf.Ceil((float)allMoneyBank / (float)betStep) * betStep;
 
-		uint maxBet = (uint)(allMoneyBank + stepBet);
+		uint maxBet = (uint)(allMoneyBank + minimumBet);
 
 		maxBet = (uint)Mathf.Min(socketCannel.betRequest.Params.maximumBet, maxBet);
 

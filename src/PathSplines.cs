@@ -3,14 +3,14 @@ using UnityEngine;
 public class PathSplines : MonoBehaviour
 {
     public Transform[] trans;
-    LTSpline cr;
+    LTSpline spline;
     GameObject avatar1;
     float iter;
     void OnEnable()
     {
         // LTSpline treats the first and last points as control points, so trans needs at least
         // five entries. The avatar travels between the inner points.
-        cr = new LTSpline (new Vector3[]{
+        spline = new LTSpline (new Vector3[]{
         trans[0].position, //phantom control point (End point)
         trans[1].position, //Anchor1
         trans[2].position, //Anchor2
@@ -22,7 +22,7 @@ public class PathSplines : MonoBehaviour
         avatar1 = GameObject.Find("Avatar1");                  
         // When the spline tween finishes, the avatar retraces the same points in reverse order
         // with moveSpline.
-        LeanTween.move(avatar1, cr, 6.5f).setOrientToPath( true ).setRepeat(1).setOnComplete(()=>{
+        LeanTween.move(avatar1, spline, 6.5f).setOrientToPath( true ).setRepeat(1).setOnComplete(()=>{
             var points = new Vector3[]{
             trans[4].position,
             trans[3].position,
@@ -43,15 +43,15 @@ public class PathSplines : MonoBehaviour
     void OnDrawGizmos()
     {
         // Draw it in game space
-        if (cr == null) {
+        if (spline == null) {
             // In the editor, gizmos can be drawn before OnEnable has run, so the spline is built
             // here to have something to draw.
             OnEnable();
         } 
         
             Gizmos.color = Color.red;
-        if ( cr != null )
-            cr.gizmoDraw();    
+        if ( spline != null )
+            spline.gizmoDraw();    
             
     }
 }

@@ -112,9 +112,9 @@ public class WindowRooms : MonoBehaviour
     /// <summary>
     /// true restarts loading and the timer through OnEnable, while false only stops the timer.
     /// </summary>
-    public void SetUpdate(bool f)
+    public void SetUpdate(bool on)
     {
-        if (f)
+        if (on)
         {
             OnEnable();
         }
@@ -258,10 +258,10 @@ public class WindowRooms : MonoBehaviour
     /// </summary>
     private void ViewSearchRooms(List<CPageRooms> rooms)
     {
-        void Lblock(int i_)
+        void ViewPage(int page)
         {
             // Прогоняем по всему листу комнат
-            foreach (GameRoomInfo room in rooms[i_].gameRoomsData)
+            foreach (GameRoomInfo room in rooms[page].gameRoomsData)
             {
                 // Создание обьекта
                 GameObject itemGo = Instantiate(itemRoomPrefab, new Vector3(0, 0, 0), Quaternion.identity);
@@ -316,7 +316,7 @@ public class WindowRooms : MonoBehaviour
 
         while ( i < rooms.Count)
         {
-            Lblock(i);
+            ViewPage(i);
             // Marked so the next call for the same search skips it.
             rooms[i].IsView = true;
             i++;

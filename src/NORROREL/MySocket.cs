@@ -309,11 +309,11 @@ namespace NORROREL
         }
 
         /// <summary>
-        /// When f is true the event name becomes "rpc_&lt;rpcId&gt;", so the reply goes on a
-        /// channel tied to that request. A callback, if given, is registered before emitting so
-        /// that a fast reply can find it.
+        /// When onRequestChannel is true the event name becomes "rpc_&lt;rpcId&gt;", so the reply
+        /// goes on a channel tied to that request. A callback, if given, is registered before
+        /// emitting so that a fast reply can find it.
         /// </summary>
-        void RequestServer(BaseWSRpcRequest data, RPCEvent callBack = null, bool f = false)
+        void RequestServer(BaseWSRpcRequest data, RPCEvent callBack = null, bool onRequestChannel = false)
         {
             if (callBack != null)
             {
@@ -324,7 +324,7 @@ namespace NORROREL
             }
             var wsmessage = JsonConvert.SerializeObject(data);
             string methodName = "rpc";
-            if (f) methodName += "_" + data.rpcId.ToString();
+            if (onRequestChannel) methodName += "_" + data.rpcId.ToString();
             Debug.Log("Out >>>>>>> Request wss server: " + methodName + "(rpcId = " + data.rpcId + "): " + wsmessage);
             socket.EmitJSON(methodName, wsmessage);
         }
