@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,7 +22,7 @@ public class CCountryItem : MonoBehaviour
     public void OnClickCountry()
     {
         // Delivered by name through SendMessage, which reaches the private SelectCountry method.
-        winCountrySelect.SendMessage("SelectCountry", Convert.ToInt32(countryIndex));
+        winCountrySelect.SendMessage("SelectCountry", countryIndex);
     }
 
 }

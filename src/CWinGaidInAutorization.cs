@@ -62,8 +62,6 @@ public class CWinGaidInAutorization : MonoBehaviour
     }
     public void OnEndChangeSlider()
     {
-        int value = Mathf.FloorToInt(scroll.value/step); // 0,1,2....
-
         moveHelp = StartCoroutine(MoveHelpNew(scroll.value - startValue));
     }
 

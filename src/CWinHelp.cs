@@ -80,8 +80,7 @@ public class CWinHelp : MonoBehaviour {
 	/// </summary>
 	/// <param name="response">Ответ сервера</param>
 	void HelpGetSuccess(BaseJsonRpcResponse response) {
-		JsonRpcResponseHelpGet tempRespons = (JsonRpcResponseHelpGet)response;
-		PrintHelp (tempRespons.Result);
+		PrintHelp (((JsonRpcResponseHelpGet)response).Result);
 	}
 	/// <summary>
 	/// Создает и инициализирует иерархию с контентом окна помощи
@@ -94,20 +93,20 @@ public class CWinHelp : MonoBehaviour {
 		foreach (var item in helpChapter) {
 			// Siblings are created in reading order: a chapter row, then for each question a
 			// question row followed at once by its answer row.
-			GameObject prefLevel_0 = (GameObject)Instantiate(prefHelpLevel_0, new Vector3(0,0,0), Quaternion.identity);
+			GameObject prefLevel_0 = Instantiate(prefHelpLevel_0, new Vector3(0,0,0), Quaternion.identity);
 			prefLevel_0.transform.SetParent(parentObject.transform);
 			prefLevel_0.transform.localScale = new UnityEngine.Vector3(1,1,1);
 			List<GameObject> levelChilds = new List<GameObject>();
 
 			foreach (var subItem in item.Question) {
 				// creater level_1
-				GameObject	prefLevel_1 = (GameObject)Instantiate(prefHelpLevel_1, new Vector3(0,0,0), Quaternion.identity);
+				GameObject	prefLevel_1 = Instantiate(prefHelpLevel_1, new Vector3(0,0,0), Quaternion.identity);
 				prefLevel_1.transform.SetParent(parentObject.transform);
 				prefLevel_1.transform.localScale = new UnityEngine.Vector3(1,1,1);
 				levelChilds.Add (prefLevel_1);
 
 				// create level_2
-				GameObject	prefLevel_2 = (GameObject)Instantiate(prefHelpLevel_2, new Vector3(0,0,0), Quaternion.identity);
+				GameObject	prefLevel_2 = Instantiate(prefHelpLevel_2, new Vector3(0,0,0), Quaternion.identity);
 				prefLevel_2.transform.SetParent(parentObject.transform);
 				prefLevel_2.transform.localScale = new UnityEngine.Vector3(1,1,1);
 

@@ -134,9 +134,7 @@ public class GameRoomManager : MonoBehaviour
 	/// </summary>
 	void Awake()
 	{
-		string strDataRoom = PlayerPrefs.GetString("CurrentRoomData");
-
-		CurrentRoomInfo = JsonConvert.DeserializeObject<GameRoomInfo>(strDataRoom);
+		CurrentRoomInfo = JsonConvert.DeserializeObject<GameRoomInfo>(PlayerPrefs.GetString("CurrentRoomData"));
 
 		gameState = eGameState.eRoomJoin;
 
@@ -565,7 +563,6 @@ public class GameRoomManager : MonoBehaviour
 
 		int recentBet = (int)mainIco.GetBet();
 		int minimumBet = (int)socketCannel.betRequest.Params.minimumBet;
-		int maximalBet = (int)socketCannel.betRequest.Params.maximumBet;
 
 		// A betStep of 0 divides by zero in floating point below, and the int cast of that result
 		// is undefined, so the server must send a positive step.
@@ -576,7 +573,7 @@ public class GameRoomManager : MonoBehaviour
 		// the Min.
 		int allMoneyBank = (int)balance + recentBet - minimumBet;
 
-		allMoneyBank = (int)Mathf.Ceil((float)allMoneyBank / (float)betStep) * betStep;
+		allMoneyBank = (int)Mathf.Ceil((float)allMoneyBank / betStep) * betStep;
 
 		uint maxBet = (uint)(allMoneyBank + minimumBet);
 
@@ -1358,9 +1355,9 @@ public class GameRoomManager : MonoBehaviour
 		// The epoch is given an explicit UTC kind so that subtracting it from UtcNow ignores the
 		// local time zone.
 		double timePassed = (System.DateTime.UtcNow - new System.DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc).AddMilliseconds(timestamp) + socketCannel.deltaTime).TotalSeconds;
-		float timeToEnd = (float)allTime - (float)timePassed;
+		float timeToEnd = allTime - (float)timePassed;
 
-		return Mathf.Clamp(timeToEnd, 0f, (float)allTime);
+		return Mathf.Clamp(timeToEnd, 0f, allTime);
 	}
 
 

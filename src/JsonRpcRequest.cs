@@ -56,8 +56,8 @@ public class JsonRpcRequest
         UnityWebRequest request = new UnityWebRequest(NORROREL.NORROREL.Url_HTTPS_Server, "POST");
         // The timeout is in seconds. Success or error is decided from the body alone.
         request.timeout = 10;
-        request.uploadHandler = (UploadHandler)new UploadHandlerRaw(body);
-        request.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
+        request.uploadHandler = new UploadHandlerRaw(body);
+        request.downloadHandler = new DownloadHandlerBuffer();
         request.SetRequestHeader("Content-Type", "application/json");
 
         yield return request.SendWebRequest();

@@ -56,8 +56,8 @@ public class JsonRpcRequestGetProfile
         UnityWebRequest request = new UnityWebRequest(NORROREL.NORROREL.Url_HTTPS_Server, "POST");
         // The timeout is in seconds. Success or error is decided from the body alone.
         request.timeout = 10;
-        request.uploadHandler = (UploadHandler)new UploadHandlerRaw(body);
-        request.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
+        request.uploadHandler = new UploadHandlerRaw(body);
+        request.downloadHandler = new DownloadHandlerBuffer();
         request.SetRequestHeader("Content-Type", "application/json");
         // The token is read from PlayerPrefs at send time, so a token saved after construction is
         // still used.

@@ -116,8 +116,7 @@ public class MainMenuManager : MonoBehaviour
             Debug.Log("####### RoomID = " + resp.Result.gameRoom.id);
             // The Game scene receives the joined room through PlayerPrefs, as JSON under
             // CurrentRoomData.
-            string JsonTextRoomData = JsonConvert.SerializeObject(resp.Result.gameRoom);
-            PlayerPrefs.SetString("CurrentRoomData", JsonTextRoomData);
+            PlayerPrefs.SetString("CurrentRoomData", JsonConvert.SerializeObject(resp.Result.gameRoom));
 
             SceneManager.LoadSceneAsync("Game");
         }

@@ -39,9 +39,9 @@ public class WindowCreateOpenRoom : MonoBehaviour
     {
         // These are looked up once, so the components must already exist in the scene when the
         // window first starts.
-        testIsUniqueRoomName = (NORROREL.CIsUniqueRoomName)FindObjectOfType(typeof(NORROREL.CIsUniqueRoomName));
-        gameRoomCreate = (NORROREL.CGameRoomCreate)FindObjectOfType(typeof(NORROREL.CGameRoomCreate));
-        manager = (MainMenuManager)FindObjectOfType(typeof(MainMenuManager));
+        testIsUniqueRoomName = FindObjectOfType<NORROREL.CIsUniqueRoomName>();
+        gameRoomCreate = FindObjectOfType<NORROREL.CGameRoomCreate>();
+        manager = FindObjectOfType<MainMenuManager>();
 
         // Start runs only once, so these defaults apply on first opening; later openings keep the
         // last selection.

@@ -44,9 +44,9 @@ public class WindowCreatePrivateRoom : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        testIsUniqueRoomName = (NORROREL.CIsUniqueRoomName)FindObjectOfType(typeof(NORROREL.CIsUniqueRoomName));
-        gameRoomCreate = (NORROREL.CGameRoomCreate)FindObjectOfType(typeof(NORROREL.CGameRoomCreate));
-        manager = (MainMenuManager)FindObjectOfType(typeof(MainMenuManager));
+        testIsUniqueRoomName = FindObjectOfType<NORROREL.CIsUniqueRoomName>();
+        gameRoomCreate = FindObjectOfType<NORROREL.CGameRoomCreate>();
+        manager = FindObjectOfType<MainMenuManager>();
 
         // Start runs once, so these defaults apply only on first opening.
         minimumBet.text = "100";

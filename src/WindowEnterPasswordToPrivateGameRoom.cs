@@ -32,7 +32,7 @@ public class WindowEnterPasswordToPrivateGameRoom : MonoBehaviour {
 	void Start() {
 		errorText.gameObject.SetActive (false);
 		labelText.gameObject.SetActive (true);
-		manager = (MainMenuManager)FindObjectOfType(typeof(MainMenuManager));
+		manager = FindObjectOfType<MainMenuManager>();
 	}
 
 

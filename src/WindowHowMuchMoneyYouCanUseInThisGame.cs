@@ -103,7 +103,6 @@ public class WindowHowMuchMoneyYouCanUseInThisGame : MonoBehaviour {
 		sliderMoneyYouCanUse.interactable	= true;
 		btnExport.interactable		= true;
 		btnCancel.interactable		= true;
-		eRoomType roomType = gameRoomManager.CurrentRoomInfo.type;
 
 		sliderMoneyYouCanUse.minValue = gameRoomManager.CurrentRoomInfo.roomTypeInfo.bank_min;
 		sliderMoneyYouCanUse.maxValue = gameRoomManager.CurrentRoomInfo.roomTypeInfo.bank_rec;

@@ -47,9 +47,8 @@ public class WindowPlayerProfile : MonoBehaviour
         // avatar.
         if (avatarURI != "")
         {
-            var game = FindObjectOfType<GameManager>();
             // The sprite arrives later through SetUserTexture.
-            game.GetSprite(avatarURI, SetUserTexture);
+            FindObjectOfType<GameManager>().GetSprite(avatarURI, SetUserTexture);
         }
         else
         {
@@ -87,8 +86,7 @@ public class WindowPlayerProfile : MonoBehaviour
         }
         textGameCount.text = PlayerPrefs.GetString("gameCount");
         // The count is shown as stored and parsed only to pick the word form.
-        int tgc = System.Convert.ToInt32(textGameCount.text);
-        textGameCountPS.text = Clocalization.GetDeclensionType(tgc, Clocalization.eDeclensionTextType.e_Decl_Games);
+        textGameCountPS.text = Clocalization.GetDeclensionType(System.Convert.ToInt32(textGameCount.text), Clocalization.eDeclensionTextType.e_Decl_Games);
     }
 
     private void SetUserTexture(Sprite sprite)

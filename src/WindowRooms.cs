@@ -77,11 +77,11 @@ public class WindowRooms : MonoBehaviour
     void Awake()
     {
         // Получение менеджера
-        manager = (MainMenuManager)FindObjectOfType(typeof(MainMenuManager));
+        manager = FindObjectOfType<MainMenuManager>();
 
         // Получение объекта выхода к списку игровых комнат
-        gameRoomList = (CGameRoomList)FindObjectOfType(typeof(CGameRoomList));
-        gameRoomListSearch = (CSearchGameRoomList)FindObjectOfType(typeof(CSearchGameRoomList));
+        gameRoomList = FindObjectOfType<CGameRoomList>();
+        gameRoomListSearch = FindObjectOfType<CSearchGameRoomList>();
     }
 
     /// <summary>
@@ -214,7 +214,7 @@ public class WindowRooms : MonoBehaviour
         foreach (GameRoomInfo room in gameRoomList.GetRooms())
         {
             // Создание обьекта
-            GameObject itemGo = (GameObject)Instantiate(itemRoomPrefab, new Vector3(0, 0, 0), Quaternion.identity);
+            GameObject itemGo = Instantiate(itemRoomPrefab, new Vector3(0, 0, 0), Quaternion.identity);
 
             // Инициализируем данные внутри созданного объекта данными из комнаты
             itemGo.GetComponent<CRoomItem>().Initialized(fColor, room, manager);

@@ -179,10 +179,8 @@ public class WindowSMS : Window
 			return;
 		}
 
-		string s = inputNumberPhone.GetComponent<CInMaskPhoneNum>().GetInputText();
-
 		RegistrationManager.Instance.phone =
-			"+" + phoneCodes.GetCountry(indexCountry).Code + s;
+			"+" + phoneCodes.GetCountry(indexCountry).Code + inputNumberPhone.GetComponent<CInMaskPhoneNum>().GetInputText();
 	}
 
 	private bool TestPhoneNumber()

@@ -134,8 +134,7 @@ namespace NORROREL {
         /// Appends the rooms of the page just received to the collected list.
         /// </summary>
         protected override void SaveData(BaseJsonRpcResponse response) {
-            var tmp = response as JsonRpcResponseGameRoomList;
-            gameRoomsData.AddRange(tmp.Result.Content);
+            gameRoomsData.AddRange((response as JsonRpcResponseGameRoomList).Result.Content);
         }
 
         /// <summary>

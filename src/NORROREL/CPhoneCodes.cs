@@ -147,7 +147,7 @@ namespace NORROREL
             SaveData(response);
             if (requestSuccess != null)
             {
-                requestSuccess((BaseJsonRpcResponse)response);
+                requestSuccess(response);
             }
         }
         protected void RequestError(BaseJsonRpcResponse response)
@@ -156,7 +156,7 @@ namespace NORROREL
             IsIO = false;
             if (requestError != null)
             {
-                requestError((BaseJsonRpcResponse)response);
+                requestError(response);
             }
         }
 
