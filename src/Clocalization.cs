@@ -457,13 +457,13 @@ public class Clocalization : MonoBehaviour {
 
 		// Index into the first dimension of translation. Whatever branch runs, it must stay 0 or 1
 		// to fit the array.
-		int languageNumber = 1;
+		int languageNumber = (int)ELanguage.Russian;
 		switch (Application.systemLanguage) {
 		case SystemLanguage.Russian:
-			languageNumber = 1;
+			languageNumber = (int)ELanguage.Russian;
 			break;
 		default:
-			languageNumber = 0;
+			languageNumber = (int)ELanguage.English;
 			break;
 		}
 
@@ -488,13 +488,13 @@ public class Clocalization : MonoBehaviour {
         // previous step. This gives the "many" form, so 12 and 112 give фишек, as do 25 and 100.
         // The upper bound 20 cannot be reached here, because 20 was already reduced to 0.
         if((number >= 5 && number <= 20) || number == 0){
-            return translation[languageNumber, (int)declTextType, 0];
+            return translation[languageNumber, (int)declTextType, (int)eDeclensionType.e_Decl_Fishek];
         } else if(number > 1){
             // Only 2, 3 and 4 reach this branch, giving the "few" form: 22 and 104 give фишки.
-            return translation[languageNumber, (int)declTextType, 2];
+            return translation[languageNumber, (int)declTextType, (int)eDeclensionType.e_Decl_Fishki];
         } else {
             // 1
-            return translation[languageNumber, (int)declTextType, 1];
+            return translation[languageNumber, (int)declTextType, (int)eDeclensionType.e_Decl_Fishka];
         }
 
 

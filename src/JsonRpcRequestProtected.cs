@@ -10,7 +10,7 @@ using System;
 
 public class JsonRpcRequestProtected
 {
-    private const double VERSION = 2.0;
+    private const double VERSION = NORROREL.NORROREL.JSON_RPC_VERSION;
 
     [JsonProperty(PropertyName = "method")]
     public string Method;

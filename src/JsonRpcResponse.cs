@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 public class JsonRpcResponse
 {
     [JsonProperty(PropertyName = "jsonrpc")]
-    public double Version = 2.0;
+    public double Version = NORROREL.NORROREL.JSON_RPC_VERSION;
     [JsonProperty(PropertyName = "result")]
     public Hashtable Result;
     [JsonProperty(PropertyName = "error")]

@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 public class JsonRpcResponseGetProfile
 {
     [JsonProperty(PropertyName = "jsonrpc")]
-    public double Version = 2.0;
+    public double Version = NORROREL.NORROREL.JSON_RPC_VERSION;
     [JsonProperty(PropertyName = "result")]
     public RootObjectProfile Result;
     [JsonProperty(PropertyName = "error")]

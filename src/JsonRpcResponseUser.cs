@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 public class JsonRpcResponseUser
 {
     [JsonProperty(PropertyName = "jsonrpc")]
-    public double Version = 2.0;
+    public double Version = NORROREL.NORROREL.JSON_RPC_VERSION;
     [JsonProperty(PropertyName = "result")]
     public RootObject Result;
     [JsonProperty(PropertyName = "error")]

@@ -44,7 +44,7 @@ namespace NORROREL
         {
             get
             {
-                return 2.0;
+                return NORROREL.JSON_RPC_VERSION;
             }
         }
 

@@ -12,6 +12,6 @@ namespace NORROREL
         public ulong rpcId { get; set; }
 
         [JsonProperty(PropertyName = "jsonrpc")]
-        public double jsonrpc = 2;
+        public double jsonrpc = NORROREL.JSON_RPC_VERSION;
     }
 }

@@ -16,7 +16,7 @@ namespace NORROREL
         public ulong rpcId { get; set; }
 
         [JsonProperty(PropertyName = "jsonrpc")]
-        public double jsonrpc = 2;
+        public double jsonrpc = NORROREL.JSON_RPC_VERSION;
 
         [JsonIgnore]
         private static System.Random rand = new System.Random();

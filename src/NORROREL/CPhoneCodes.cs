@@ -31,7 +31,7 @@ namespace NORROREL
         public System.Collections.Hashtable Error;
 
         [JsonProperty(PropertyName = "jsonrpc")]
-        public double Version = 2.0;
+        public double Version = NORROREL.JSON_RPC_VERSION;
 
         [JsonProperty(PropertyName = "id")]
         public string Id;

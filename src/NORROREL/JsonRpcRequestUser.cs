@@ -12,7 +12,7 @@ namespace NORROREL
     /// </summary>
     public class JsonRpcRequestUser
     {
-        private const double VERSION = 2.0;
+        private const double VERSION = NORROREL.JSON_RPC_VERSION;
         [JsonProperty(PropertyName = "jsonrpc")]
         public double Version { get { return VERSION; } }
         [JsonProperty(PropertyName = "method")]
