@@ -39,7 +39,7 @@ public class CCardDistrAnim : MonoBehaviour
 
     Transform startTransform;
     CPlayerIco[] playersIco;
-    NORROREL.WSRPCardDistribution carDistr;
+    NORROREL.WSRPCardDistribution cardDistribution;
 
     EndAnimationDelegate callBackEndAnim;
 
@@ -65,15 +65,15 @@ public class CCardDistrAnim : MonoBehaviour
                     // means mainCard_0 just arrived.
                     if (indexMainCardAnim == 1)
                     {
-                        mainCard_0.GetComponent<CCardsObject>().SetCard(carDistr.Params.card1, true);
+                        mainCard_0.GetComponent<CCardsObject>().SetCard(cardDistribution.Params.card1, true);
                     }
                     else if (indexMainCardAnim == 2)
                     {
-                        mainCard_1.GetComponent<CCardsObject>().SetCard(carDistr.Params.card2, true);
+                        mainCard_1.GetComponent<CCardsObject>().SetCard(cardDistribution.Params.card2, true);
                     }
                     else
                     {
-                        mainCard_2.GetComponent<CCardsObject>().SetCard(carDistr.Params.card3, true);
+                        mainCard_2.GetComponent<CCardsObject>().SetCard(cardDistribution.Params.card3, true);
                     }
                 }
 
@@ -95,7 +95,7 @@ public class CCardDistrAnim : MonoBehaviour
     public void StartAnimation(CPlayerIco[] players, NORROREL.WSRPCardDistribution cd, EndAnimationDelegate cb)
     {
         gameObject.SetActive(true);
-        carDistr = cd;
+        cardDistribution = cd;
         playersIco = players;
         callBackEndAnim = cb;
 
@@ -243,9 +243,9 @@ public class CCardDistrAnim : MonoBehaviour
     {
         yield return new WaitForSeconds(AnimationTime);
 
-        mainCard_0.GetComponent<CCardsObject>().SetCard(carDistr.Params.card1, true);
-        mainCard_1.GetComponent<CCardsObject>().SetCard(carDistr.Params.card2, true);
-        mainCard_2.GetComponent<CCardsObject>().SetCard(carDistr.Params.card3, true);
+        mainCard_0.GetComponent<CCardsObject>().SetCard(cardDistribution.Params.card1, true);
+        mainCard_1.GetComponent<CCardsObject>().SetCard(cardDistribution.Params.card2, true);
+        mainCard_2.GetComponent<CCardsObject>().SetCard(cardDistribution.Params.card3, true);
 
         gameObject.SetActive(false);
     }
