@@ -27,9 +27,9 @@ public class GameManager : MonoBehaviour
     private Coroutine coroutineWaitReReadConnectionList;
 
     /// <summary>
-    /// Groups digits in threes from the right with separator between them, e.g. 1234567 becomes "1 234
-    /// 567"; the TrimStart removes the leading separator added when the digit count is a multiple
-    /// of three, e.g. 123456.
+    /// Groups digits in threes from the right with separator between them, e.g. 1234567 becomes
+    /// "1 234 567"; the TrimStart removes the leading separator added when the digit count is a
+    /// multiple of three, e.g. 123456.
     /// </summary>
     public static string GetFormatBalance(uint balance, char separator = ' ')
     {

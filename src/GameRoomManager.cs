@@ -722,10 +722,7 @@ public class GameRoomManager : MonoBehaviour
 			// game-over reset run when HasAzi is absent or zero.
 			if (dgl.HasAzi != null && System.Convert.ToByte(dgl.HasAzi) != 0)
 			{
-				if (System.Convert.ToByte(dgl.HasAzi) != 0)
-				{
-					StartCoroutine(ShowWinAzi());
-				}
+				StartCoroutine(ShowWinAzi());
 			}
 			else
 			{
